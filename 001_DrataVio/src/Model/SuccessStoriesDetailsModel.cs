@@ -1,0 +1,9 @@
+namespace DrataVio.Model
+{
+    public class SuccessStoriesDetailsModel
+    {
+        public SuccessStoriesDetailsModel()
+        {
+        }
+    }
+}

@@ -1,0 +1,33 @@
+using DrataVio.DTO;
+using DrataVio.Util;
+using DrataVio.ViewModel;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace DrataVio.View
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class EBPPlus : ContentPage
+    {
+        EBPPlusViewModel _viewModel;
+        public EBPPlus(EBPDTO storiesDTO)
+        {
+            InitializeComponent();
+            // A null storiesDTO throws, at the latest when its Title is read below.
+            _viewModel = new EBPPlusViewModel(storiesDTO);
+            this.BindingContext = _viewModel;
+            Title = storiesDTO.Title;
+        }
+        protected override void OnAppearing()
+        {
+            try
+            {
+                base.OnAppearing();
+                // Reassigned on every appearance; any exception here is swallowed, so navigation
+                // may stay unset.
+                _viewModel.navigation = this.Navigation;
+            }
+            catch { }
+        }
+    }
+}

@@ -1,0 +1,136 @@
+using System;
+using System.Collections.ObjectModel;
+using DrataVio.Model;
+using DrataVio.DTO;
+using STEntities = DrataVio.STEntities;
+using DrataVio.Helper;
+using System.Threading.Tasks;
+using System.Net.Http;
+using Newtonsoft.Json;
+using Xamarin.Forms;
+using DrataVio.Resources;
+using DrataVio.STEntities.Response;
+using Plugin.Settings;
+using Rg.Plugins.Popup.Services;
+using DrataVio.View;
+
+namespace DrataVio.ViewModel
+{
+    /// <summary>
+    /// Fifth and deepest downline level: lists the direct downlines of User and opens a member's
+    /// log. It has no command to go a level further.
+    /// </summary>
+    public class DownlineFiveViewModel : BaseViewModel
+    {
+        #region Properties
+        private ObservableCollection<UpLineUserDTO> listUpLines { get; set; }
+        public ObservableCollection<UpLineUserDTO> ListUpLines
+        {
+            get => listUpLines;
+            set
+            {
+                if (listUpLines == value)
+                    return;
+                 listUpLines = value;
+                 NotifyPropertyChanged(nameof(ListUpLines));
+            }
+        }
+
+        UserDTO _user;
+        public UserDTO User
+        {
+            get
+            {
+                return _user;
+            }
+            set
+            {
+                if (_user == value)
+                    return;
+                _user = value;
+                NotifyPropertyChanged(nameof(User));
+            }
+        }
+        int _mainChildrenCounter;
+        public int MainChildrenCounter
+        {
+            get
+            {
+                return _mainChildrenCounter;
+            }
+            set
+            {
+                if (_mainChildrenCounter == value)
+                    return;
+                _mainChildrenCounter = value;
+                NotifyPropertyChanged(nameof(MainChildrenCounter));
+
+            }
+        }
+        #endregion Properties
+
+
+        #region Constructor
+        public DownlineFiveViewModel(UserDTO user)
+        {
+            User = user;
+
+            // Loading starts in the constructor without being awaited; the list stays null until
+            // the request succeeds.
+            Task.Run(async () =>
+            {
+                await GetDownLines();
+            });
+        }
+        #endregion Constructor
+
+
+        #region Methods
+
+        async Task GetDownLines()
+        {
+            try
+            {
+                IsBusy = true;
+                STEntities.Request.UpLineRequest getFeeds = new STEntities.Request.UpLineRequest();
+                // The server is asked for members whose upline is this user's id.
+                getFeeds.UpLine = User.id.ToString();
+                var result = JsonConvert.DeserializeObject<UpLineResponse>((await HttpRequestHelper<STEntities.Request.UpLineRequest>
+                    .POSTreq(ServiceTypes.getUserByUpline, getFeeds)).ToString());
+                // Any Success other than 1 leaves the previous list in place; failures are only
+                // written to debug output.
+                if (result.Success == 1)
+                {
+                    ListUpLines = new ObservableCollection<UpLineUserDTO>(result.Users);
+                }
+            }
+            catch (Exception ex)
+            {
+                System.Diagnostics.Debug.WriteLine("Error " + ex.Message);
+            }
+            finally
+            {
+                IsBusy = false;
+
+
+            }
+
+        }
+        #endregion Methods
+
+        #region Commands
+        /// <summary>
+        /// data is expected to be an UpLineUserDTO; any other type reaches DownLineLog as null.
+        /// </summary>
+        public System.Windows.Input.ICommand OnViewDownlineLogCommand => new Command(async (data) =>
+        {
+            IsBusy = true;
+            await navigation.PushAsync(new DownLineLog(data as UpLineUserDTO));
+            IsBusy = false;
+        });
+
+
+
+        #endregion Commands
+    }
+}
