@@ -3,8 +3,6 @@ using DrataVio.Controls;
 using Xamarin.Forms;
 using DrataVio.ViewModel;
 using DrataVio.Resources;
-using DrataVio.Class;
-using DrataVio.Models;
 using System.Linq;
 using DrataVio.Behaviors;
 using DrataVio.Converters;
@@ -17,7 +15,7 @@ namespace DrataVio
     /// Sign-up page built in code; every control binds to the RegisterViewModel set as its
     /// BindingContext.
     /// </summary>
-    public class Register : ContentPage
+    public partial class Register : ContentPage
     {
         private CustomEntry FirstNameEntry;
         private CustomEntry LastNameEntry;
@@ -31,25 +29,6 @@ namespace DrataVio
         private CustomEntry UplineEntry;
         private CustomEntry UplineNameEntry;
         private CheckBox agreeCheckbox;
-
-        public Register()
-        {
-            InitializeComponent();
-            
-            BindingContext = new RegisterViewModel();
-
-            Device.BeginInvokeOnMainThread(async () =>
-                                         {
-                                             await App.Current.MainPage.Navigation.PopModalAsync();
-                                         });
-
-        }
-
-        private void btnRegister_Clicked(object sender, EventArgs e)
-        {
-            ValidateAllFields();
-
-        }
 
         /// <summary>
         /// Takes focus off the text entries. UplineEntry is not in this list, so its Unfocused

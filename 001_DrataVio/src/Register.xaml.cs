@@ -32,6 +32,7 @@ namespace DrataVio
         }
         private async void btnRegister_Clicked(object sender, EventArgs e)
         {
+            ValidateAllFields();
             await _viewModel.SignUpClicked();
         }
     }

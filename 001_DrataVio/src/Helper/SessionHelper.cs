@@ -59,6 +59,10 @@ namespace DrataVio.Helper
                 AppSettings.AddOrUpdateValue("SelectedLanguage", value);
             }
         }
-        public static string _selectedLang = "English";
+        public static string _selectedLang
+        {
+            get { return SelectedLanguage; }
+            set { SelectedLanguage = value; }
+        }
     }
 }

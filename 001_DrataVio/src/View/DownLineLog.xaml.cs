@@ -1,6 +1,4 @@
-using DrataVio.Common;
 using DrataVio.DTO;
-using DrataVio.Library;
 using DrataVio.ViewModel;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

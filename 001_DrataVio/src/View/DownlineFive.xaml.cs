@@ -1,5 +1,4 @@
 using DrataVio.Controls;
-using DrataVio.Controls.Cells;
 using DrataVio.DTO;
 using DrataVio.Model;
 using DrataVio.ViewModel;

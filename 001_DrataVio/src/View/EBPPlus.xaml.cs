@@ -1,5 +1,4 @@
 using DrataVio.DTO;
-using DrataVio.Util;
 using DrataVio.ViewModel;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

@@ -2,7 +2,6 @@ using DrataVio.ViewModel;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using DrataVio.Resources;
-using DrataVio.Services;
 using System;
 using DrataVio.View;
 using DrataVio.Helper;

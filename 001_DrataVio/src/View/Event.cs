@@ -3,7 +3,6 @@ using Newtonsoft.Json;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using DrataVio.Resources;
-using DrataVio.Utils;
 using DrataVio.ViewModel;
 using Calendar = Xamarin.Plugin.Calendar.Models;
 using Xamarin.Plugin.Calendar.Controls;

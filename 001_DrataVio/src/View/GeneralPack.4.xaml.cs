@@ -1,9 +1,5 @@
 using Newtonsoft.Json;
 using Rg.Plugins.Popup.Services;
-using DrataVio.DL;
-using DrataVio.DL.Abstract;
-using DrataVio.Models;
-using DrataVio.View.MenuItemPages;
 using System.Net.Http;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

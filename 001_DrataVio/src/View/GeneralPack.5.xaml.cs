@@ -7,7 +7,7 @@ namespace DrataVio.View {
                 /// <summary>
                 /// Builds the template cell for one tool row: picture, then title and description.
                 /// </summary>
-                private object CreateToolCell ()
+                private object CreateSponsorActivationCell ()
                 {
                         var titleLabel = new Label {
                                 LineBreakMode = LineBreakMode.TailTruncation,

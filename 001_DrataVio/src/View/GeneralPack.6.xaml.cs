@@ -6,7 +6,7 @@ namespace DrataVio.View
 {
     public partial class GeneralPack : ContentPage
     {
-        private sealed partial class aa
+        private sealed partial class ProductTemplate
         {
             internal object LoadDataTemplate()
             {

@@ -7,6 +7,9 @@ namespace DrataVio.View
 {
     public partial class Profile : ContentPage
     {
+        private Grid mainGrid;
+        private Controls.BorderlessPicker LanguagePicker;
+
         /// <summary>
         /// Builds the page in code; binding paths resolve against ProfileViewModel.
         /// </summary>

@@ -16,7 +16,7 @@ namespace DrataVio.View
             // binds its ToolsSharingLegend, ToolsWhyLanveFen, ToolsSales, ToolsProduct lists and
             // OnToolSelected command.
             _viewModel = new GeneralPackBusinessModel("2", "3", "4","21","22");
-            Title = Resources.AppResources.TxtTR90;
+            Title = DrataVio.Resources.AppResources.TxtTR90;
             this.BindingContext = this._viewModel;
         }
 

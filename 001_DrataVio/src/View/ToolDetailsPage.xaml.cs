@@ -2,7 +2,6 @@ using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using DrataVio.Controls;
 using DrataVio.DTO;
-using DrataVio.Enums;
 using DrataVio.Resources;
 using DrataVio.ViewModel;
 using Rg.Plugins.Popup.Services;

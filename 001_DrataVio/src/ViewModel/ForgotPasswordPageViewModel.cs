@@ -1,8 +1,8 @@
 using DrataVio.Helper;
 using DrataVio.Model;
 using DrataVio.Resources;
-using DrataVio.BririLin.Request;
-using DrataVio.BririLin.Response;
+using DrataVio.STEntities.Request;
+using DrataVio.STEntities.Response;
 using Newtonsoft.Json;
 using Plugin.Settings;
 using System;

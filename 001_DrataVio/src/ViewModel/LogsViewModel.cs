@@ -8,8 +8,8 @@ using DrataVio.DTO;
 using DrataVio.Helper;
 using DrataVio.Model;
 using DrataVio.Resources;
-using DrataVio.BririLin.Request;
-using DrataVio.BririLin.Response;
+using DrataVio.STEntities.Request;
+using DrataVio.STEntities.Response;
 using Xamarin.Forms;
 
 namespace DrataVio.ViewModel

@@ -1,8 +1,8 @@
 using DrataVio.DTO;
 using DrataVio.Helper;
 using DrataVio.Model;
-using DrataVio.BririLin.Request;
-using DrataVio.BririLin.Response;
+using DrataVio.STEntities.Request;
+using DrataVio.STEntities.Response;
 using DrataVio.View;
 using Newtonsoft.Json;
 using System;

@@ -482,7 +482,7 @@ namespace DrataVio.ViewModel
 
                             // The whole navigation stack is replaced rather than pushed onto, so
                             // Back cannot return to the sign-up form.
-                            Application.Current.MainPage = new NavigationPage(new Login());
+                            Application.Current.MainPage = new NavigationPage(new View.Login());
                         }
                         else
                         {

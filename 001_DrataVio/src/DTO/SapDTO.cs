@@ -1,0 +1,39 @@
+using System;
+using Newtonsoft.Json;
+
+namespace DrataVio.DTO
+{
+    public class SapDTO
+    {
+        [JsonProperty("title")]
+        public string Title { get; set; }
+
+        [JsonProperty("description")]
+        public string Description { get; set; }
+
+        [JsonProperty("image")]
+        public string Image { get; set; }
+
+        [JsonProperty("date")]
+        public DateTime Date { get; set; }
+
+        [JsonProperty("time")]
+        public DateTime Time { get; set; }
+
+        [JsonProperty("link")]
+        public string Link { get; set; }
+
+        [JsonProperty("webinar_id")]
+        public string Webinar_id { get; set; }
+
+        public bool link_Visible
+        {
+            get { return !string.IsNullOrEmpty(Link); }
+        }
+
+        public bool Webinar_link_Visible
+        {
+            get { return !string.IsNullOrEmpty(Link); }
+        }
+    }
+}

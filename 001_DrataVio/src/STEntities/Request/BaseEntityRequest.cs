@@ -1,0 +1,7 @@
+namespace DrataVio.STEntities.Request
+{
+    public class BaseEntityRequest
+    {
+        public string Access_Token { get; set; }
+    }
+}

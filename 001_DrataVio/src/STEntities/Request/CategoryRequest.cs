@@ -1,0 +1,7 @@
+namespace DrataVio.STEntities.Request
+{
+    public class CategoryRequest
+    {
+        public string SelectedLanguage { get; set; }
+    }
+}

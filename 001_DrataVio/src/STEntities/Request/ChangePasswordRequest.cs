@@ -1,0 +1,8 @@
+namespace DrataVio.STEntities.Request
+{
+    public class ChangePasswordRequest : BaseEntityRequest
+    {
+        public string NewPassword { get; set; }
+        public string OldPassword { get; set; }
+    }
+}

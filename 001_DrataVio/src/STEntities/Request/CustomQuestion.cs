@@ -1,0 +1,6 @@
+namespace DrataVio.STEntities.Request
+{
+    public class CustomQuestion
+    {
+    }
+}

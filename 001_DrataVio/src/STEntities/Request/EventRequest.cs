@@ -1,0 +1,7 @@
+namespace DrataVio.STEntities.Request
+{
+    public class EventRequest : BaseEntityRequest
+    {
+        public string Date { get; set; }
+    }
+}

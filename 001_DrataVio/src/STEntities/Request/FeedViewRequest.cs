@@ -1,0 +1,7 @@
+namespace DrataVio.STEntities.Request
+{
+    public class FeedViewRequest : BaseEntityRequest
+    {
+        public string FeedID { get; set; }
+    }
+}

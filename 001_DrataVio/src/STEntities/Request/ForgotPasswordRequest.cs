@@ -1,0 +1,7 @@
+namespace DrataVio.STEntities.Request
+{
+    public class ForgotPasswordRequest
+    {
+        public string email { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace DrataVio.STEntities.Request
+{
+    public class LogRequest
+    {
+        public string UserId { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace DrataVio.STEntities.Request
+{
+    public class LogSaveRequest : BaseEntityRequest
+    {
+        public string Activity { get; set; }
+    }
+}

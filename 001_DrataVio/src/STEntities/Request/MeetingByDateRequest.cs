@@ -1,0 +1,7 @@
+namespace DrataVio.STEntities.Request
+{
+    public class MeetingByDateRequest : MeetingRequest
+    {
+        public string Date { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace DrataVio.STEntities.Request
+{
+    public class ProfileRequest : BaseEntityRequest
+    {
+        public string Language { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace DrataVio.STEntities.Request
+{
+    public class SuccessStoriesRequest : BaseEntityRequest
+    {
+        public string UserType { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace DrataVio.STEntities.Request
+{
+    public class ToolsRequest : BaseEntityRequest
+    {
+        public string SelectedLanguage { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace DrataVio.STEntities.Request
+{
+    public class UpLineRequest
+    {
+        public string UpLine { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace DrataVio.STEntities.Request
+{
+    public class UplineUsernameRequest
+    {
+        public string upline { get; set; }
+    }
+}

@@ -1,0 +1,6 @@
+namespace DrataVio.STEntities.Response
+{
+    public class RegisterUserResponse : BaseEntityResponse
+    {
+    }
+}
