@@ -1,5 +1,7 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
@@ -9,6 +11,7 @@ using Android.OS;
 using DrataVio.Helper;
 using galriVio.Droid;
 using MemberPortalServer;
+using Plugin.Settings;
 using Microsoft.AspNetCore.Builder;
 using Xamarin.Forms;
 using Xunit;
@@ -24,12 +27,15 @@ namespace DrataVio.Tests
     public sealed class AppHost : IDisposable
     {
         private readonly SynchronizationContext context = SynchronizationContext.Current;
+        private readonly CultureInfo culture = CultureInfo.CurrentCulture;
+        private readonly CultureInfo uiCulture = CultureInfo.CurrentUICulture;
         private readonly WebApplication server;
 
         public AppHost()
         {
             // The server starts outside the app's main thread queue, which does not run yet.
             SynchronizationContext.SetSynchronizationContext(null);
+            CrossSettings.Current = new FileSettings(Path.Combine(Path.GetTempPath(), "galriVio-tests", Guid.NewGuid() + ".txt"));
             BaseAddress = "http://127.0.0.1:" + FreePort();
             server = PortalServer.StartAsync(BaseAddress).GetAwaiter().GetResult();
             GlobalData.serviceURL = BaseAddress + "/api/";
@@ -77,6 +83,8 @@ namespace DrataVio.Tests
             server.StopAsync().GetAwaiter().GetResult();
             server.DisposeAsync().AsTask().GetAwaiter().GetResult();
             SynchronizationContext.SetSynchronizationContext(context);
+            CultureInfo.CurrentCulture = culture;
+            CultureInfo.CurrentUICulture = uiCulture;
         }
 
         private static int FreePort()

@@ -17,6 +17,7 @@ namespace Android.OS
     /// </summary>
     public sealed class Looper
     {
+        private static readonly TimeSpan Poll = TimeSpan.FromMilliseconds(50);
         private readonly PriorityQueue<Action, (DateTime, long)> queue = new PriorityQueue<Action, (DateTime, long)>();
         private readonly Thread thread = Thread.CurrentThread;
         private long posted;
@@ -72,33 +73,28 @@ namespace Android.OS
             DateTime deadline = timeout == Timeout.InfiniteTimeSpan ? DateTime.MaxValue : DateTime.UtcNow + timeout;
             while (!condition())
             {
-                Action action = Next(deadline);
-                if (action == null)
-                    return condition();
-                action();
+                if (DateTime.UtcNow >= deadline)
+                    return false;
+                Next(deadline)?.Invoke();
             }
             return true;
         }
 
+        /// <summary>
+        /// The next due action, or null once the deadline or a short poll passed (for conditions
+        /// that other threads make true).
+        /// </summary>
         private Action Next(DateTime deadline)
         {
             lock (queue)
             {
-                while (true)
-                {
-                    DateTime now = DateTime.UtcNow;
-                    DateTime wake = deadline;
-                    if (queue.TryPeek(out Action action, out (DateTime Due, long) key))
-                    {
-                        if (key.Due <= now)
-                            return queue.Dequeue();
-                        if (key.Due < wake)
-                            wake = key.Due;
-                    }
-                    if (now >= deadline)
-                        return null;
-                    Monitor.Wait(queue, wake - now > TimeSpan.FromSeconds(1) ? TimeSpan.FromSeconds(1) : wake - now);
-                }
+                DateTime now = DateTime.UtcNow;
+                TimeSpan wait = deadline - now < Poll ? deadline - now : Poll;
+                if (queue.TryPeek(out _, out (DateTime Due, long) next) && next.Due - now < wait)
+                    wait = next.Due - now;
+                if (wait > TimeSpan.Zero)
+                    Monitor.Wait(queue, wait);
+                return queue.TryPeek(out _, out next) && next.Due <= DateTime.UtcNow ? queue.Dequeue() : null;
             }
         }
 
@@ -114,30 +110,6 @@ namespace Android.OS
             public override void Post(SendOrPostCallback d, object state)
             {
                 looper.Post(() => d(state));
-            }
-
-            public override void Send(SendOrPostCallback d, object state)
-            {
-                if (looper.IsCurrentThread)
-                {
-                    d(state);
-                    return;
-                }
-                using (var done = new ManualResetEventSlim())
-                {
-                    looper.Post(() =>
-                    {
-                        try
-                        {
-                            d(state);
-                        }
-                        finally
-                        {
-                            done.Set();
-                        }
-                    });
-                    done.Wait();
-                }
             }
 
             public override SynchronizationContext CreateCopy()

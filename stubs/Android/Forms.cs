@@ -107,7 +107,18 @@ namespace Xamarin.Forms
             // Only image renderers cache into the app's store, and there are none here.
             public IIsolatedStorageFile GetUserStoreForApplication()
             {
-                return null;
+                return new NoStore();
+            }
+
+            /// <summary>The image cache's store, which keeps nothing.</summary>
+            private sealed class NoStore : IIsolatedStorageFile
+            {
+                public Task CreateDirectoryAsync(string path) => Task.CompletedTask;
+                public Task<bool> GetDirectoryExistsAsync(string path) => Task.FromResult(true);
+                public Task<bool> GetFileExistsAsync(string path) => Task.FromResult(false);
+                public Task<DateTimeOffset> GetLastWriteTimeAsync(string path) => Task.FromResult(DateTimeOffset.MinValue);
+                public Task<Stream> OpenFileAsync(string path, FileMode mode, FileAccess access) => Task.FromResult<Stream>(new MemoryStream());
+                public Task<Stream> OpenFileAsync(string path, FileMode mode, FileAccess access, FileShare share) => Task.FromResult<Stream>(new MemoryStream());
             }
 
             public void OpenUriAction(Uri uri)

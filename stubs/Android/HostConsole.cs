@@ -16,6 +16,8 @@ namespace Android.App
     public static class HostConsole
     {
         private static readonly object gate = new object();
+        // The alerts' subscriber; MessagingCenter holds subscribers weakly, so this keeps it.
+        private static readonly object screen = new object();
         private static readonly List<string> lines = new List<string>();
         private static readonly Queue<object> answers = new Queue<object>();
         private static readonly List<NavigationPage> navigationPages = new List<NavigationPage>();
@@ -65,7 +67,6 @@ namespace Android.App
             {
                 installed = true;
                 Console.SetOut(TextWriter.Synchronized(new LogWriter(Console.Out)));
-                object screen = new object();
                 MessagingCenter.Subscribe<Page, AlertArguments>(screen, Page.AlertSignalName, (page, args) => ShowAlert(args));
                 MessagingCenter.Subscribe<Page, ActionSheetArguments>(screen, Page.ActionSheetSignalName, (page, args) => ShowActionSheet(args));
                 PopupNavigation.Instance.Pushed += (sender, e) => Console.WriteLine("[popup] " + e.Page.GetType().FullName);

@@ -6,7 +6,13 @@ namespace MemberPortalServer
     {
         public static void Main(string[] args)
         {
-            PortalServer.Build(args, null, null).Run();
+            var app = PortalServer.Build(args, null, null);
+            app.Lifetime.ApplicationStarted.Register(() =>
+            {
+                foreach (string url in app.Urls)
+                    Console.WriteLine($"MemberPortalServer: API {url}/api/  Zoom {url}/v2/  (Ctrl+C stops)");
+            });
+            app.Run();
         }
     }
 }

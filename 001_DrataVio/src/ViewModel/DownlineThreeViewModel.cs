@@ -114,6 +114,13 @@ namespace DrataVio.ViewModel
             }
 
         }
+        /// <summary>
+        /// The page a tapped avatar opens; the upper levels' view models override it.
+        /// </summary>
+        protected virtual Page NextLevel(UserDTO user)
+        {
+            return new DownlineFour(user);
+        }
         #endregion Methods
 
         #region Commands
@@ -143,7 +150,7 @@ namespace DrataVio.ViewModel
             user.upline = downlineUser.Upline;
             // ListUpLines is null until loading has succeeded, so a tap before that throws here.
             user.MainChildcounter = ListUpLines.Count;
-            await navigation.PushAsync(new DownlineFour(user));
+            await navigation.PushAsync(NextLevel(user));
             IsBusy = false;
         });
         #endregion Commands
