@@ -85,6 +85,7 @@ namespace DrataVio.Tests
             SynchronizationContext.SetSynchronizationContext(context);
             CultureInfo.CurrentCulture = culture;
             CultureInfo.CurrentUICulture = uiCulture;
+            Resources.AppResources.Culture = null;
         }
 
         private static int FreePort()

@@ -32,8 +32,8 @@ namespace DrataVio.Tests
             var http = new HttpClient { BaseAddress = new Uri(app.Urls.First() + "/api/") };
 
             var refused = await Post<ProfileResponse>(http, "getProfile", new ProfileRequest { Access_Token = "made-up", Language = "english" });
-            var badLogin = await Post<LoginUserResponse>(http, "login", new LoginUserRequest { Access_Token = "", Email = "member@galrivio.test", Password = "member123" });
-            var login = await Post<LoginUserResponse>(http, "login", new LoginUserRequest { Access_Token = "", Email = "member@galrivio.test", Password = "Member123" });
+            var badLogin = await Post<LoginUserResponse>(http, "login", new LoginUserRequest { Access_Token = "", Email = "member@example.com", Password = "member123" });
+            var login = await Post<LoginUserResponse>(http, "login", new LoginUserRequest { Access_Token = "", Email = "member@example.com", Password = "Member123" });
             var profile = await Post<ProfileResponse>(http, "getProfile", new ProfileRequest { Access_Token = login.AccessToken, Language = "english" });
 
             Assert.Equal(0, refused.Success);
@@ -56,7 +56,7 @@ namespace DrataVio.Tests
                 BaseAddress = new Uri(app.Urls.First() + "/v2/"),
                 DefaultRequestHeaders = { Authorization = new AuthenticationHeaderValue("bearer", jwt) }
             };
-            var registrant = new ZoomRegistrantRequest { Email = "member@galrivio.test", FirstName = "Mei Ling", LastName = "Tan" };
+            var registrant = new ZoomRegistrantRequest { Email = "member@example.com", FirstName = "Mei Ling", LastName = "Tan" };
 
             var forged = await Post<ZoomRegistrantResponse>(Zoom(otherSecret), "webinars/85746065432/registrants", registrant);
             var unknown = await Post<ZoomRegistrantResponse>(Zoom(token), "webinars/12345/registrants", registrant);
@@ -66,7 +66,7 @@ namespace DrataVio.Tests
             Assert.Null(forged.Topic);
             Assert.Null(unknown.Topic);
             Assert.Equal("Weekly BOP webinar", registered.Topic);
-            Assert.Equal(new[] { "member@galrivio.test" }, list.Registrants.Select(r => r.Email));
+            Assert.Equal(new[] { "member@example.com" }, list.Registrants.Select(r => r.Email));
         }
     }
 }

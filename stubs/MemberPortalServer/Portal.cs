@@ -35,6 +35,7 @@ namespace MemberPortalServer
         readonly List<Log> logs = new();
         readonly HashSet<(int User, long Meeting)> attendance = new();
         readonly Dictionary<string, int> tokens = new();
+        string origin = "";
         readonly Dictionary<string, Func<JsonObject, Member, object>> calls;
 
         public Portal(JsonObject seed)
@@ -100,9 +101,9 @@ namespace MemberPortalServer
                 ["getUserByUpline"] = (b, u) => ById(S(b, "UpLine")) is Member m
                     ? Ok("Users", members.Where(x => x.Upline == m.Id).Select(Downline)) : Fail("user not found"),
                 ["leadership"] = Leadership,
-                ["tools"] = (b, u) => Ok("Tools", tools.Where(t => InLanguage(t, b)).Select(t => Pick(t, ToolKeys))),
+                ["tools"] = (b, u) => Ok("Tools", tools.Where(t => InLanguage(t, b)).Select(Tool)),
                 ["toolsCatSubCatList"] = (b, u) => Ok("Tools", tools.Where(t => InLanguage(t, b)
-                    && Str(t, "category") == S(b, "CategoryID") && Str(t, "sub_category") == S(b, "SubCategoryID")).Select(t => Pick(t, ToolKeys))),
+                    && Str(t, "category") == S(b, "CategoryID") && Str(t, "sub_category") == S(b, "SubCategoryID")).Select(Tool)),
                 ["toolsCategoryList"] = ToolCategories,
                 ["successStories"] = (b, u) => Ok("Stories", stories.Where(s => Str(s, "user_type").Equals(S(b, "UserType"), StringComparison.OrdinalIgnoreCase))
                     .OrderBy(s => (int)s["day"] * -1).Select(s => Pick(s, StoryKeys.Append("position").ToArray()))),
@@ -114,12 +115,14 @@ namespace MemberPortalServer
             return name.Equals("country", StringComparison.OrdinalIgnoreCase) ? Post(name, new JsonObject()) : new Reply(404, Fail("not found"));
         }
 
-        public Reply Post(string name, JsonObject body)
+        /// <summary>origin: the server's own address as the request reached it, for the links it serves.</summary>
+        public Reply Post(string name, JsonObject body, string origin = "")
         {
             if (!calls.TryGetValue(name, out var call))
                 return new Reply(404, Fail("unknown service " + name));
             lock (this)
             {
+                this.origin = origin;
                 Member user = null;
                 if (!PublicCalls.Contains(name))
                 {
@@ -204,7 +207,7 @@ namespace MemberPortalServer
                 id = m.Id, first_name = m.FirstName, last_name = m.LastName, email = m.Email, contact_no = m.ContactNo,
                 country_code = Str(Country(m.CountryId), "code").TrimStart('+'), dob = m.Dob, address = m.Address,
                 upline = upline == null ? "" : upline.Id.ToString(), parent = upline == null ? "" : upline.FirstName + " " + upline.LastName,
-                profileImage = m.Image
+                profileImage = m.Image, device_token = m.DevicePushToken
             };
         }
 
@@ -280,6 +283,43 @@ namespace MemberPortalServer
             var list = leadership.Where(l => Str(l, "type").Equals(S(b, "Type"), StringComparison.OrdinalIgnoreCase) && InLanguage(l, b))
                 .OrderBy(l => (int)l["day"] >= 0 ? (int)l["day"] : 100000 - (int)l["day"]).Select(l => Pick(l, LeadershipKeys)).ToList();
             return new { Success = list.Count > 0 ? 1 : 0, message = list.Count > 0 ? "" : "no records", Leaderships = list };
+        }
+
+        /// <summary>A tool as sent: a PDF the seed keeps on this server ("/files/...") gets the server's address.</summary>
+        JsonObject Tool(JsonNode t)
+        {
+            var o = Pick(t, ToolKeys);
+            if (Str(o, "pdf_uploads").StartsWith("/"))
+                o["pdf_uploads"] = origin + Str(o, "pdf_uploads");
+            return o;
+        }
+
+        /// <summary>A PDF that a tool links to on this server: one page showing its name; null for any other name.</summary>
+        public byte[] File(string name)
+        {
+            if (!tools.Any(t => Str(t, "pdf_uploads") == "/files/" + name))
+                return null;
+            string text = $"BT /F1 24 Tf 72 700 Td ({name}) Tj ET";
+            string[] objects =
+            {
+                "<< /Type /Catalog /Pages 2 0 R >>",
+                "<< /Type /Pages /Kids [3 0 R] /Count 1 >>",
+                "<< /Type /Page /Parent 2 0 R /MediaBox [0 0 612 792] /Contents 4 0 R /Resources << /Font << /F1 5 0 R >> >> >>",
+                $"<< /Length {text.Length} >>\nstream\n{text}\nendstream",
+                "<< /Type /Font /Subtype /Type1 /BaseFont /Helvetica >>"
+            };
+            var pdf = new StringBuilder("%PDF-1.4\n");
+            var offsets = new List<int>();
+            for (int i = 0; i < objects.Length; i++)
+            {
+                offsets.Add(pdf.Length);
+                pdf.Append($"{i + 1} 0 obj\n{objects[i]}\nendobj\n");
+            }
+            int xref = pdf.Length;
+            pdf.Append($"xref\n0 {objects.Length + 1}\n0000000000 65535 f \n");
+            offsets.ForEach(o => pdf.Append($"{o:D10} 00000 n \n"));
+            pdf.Append($"trailer\n<< /Size {objects.Length + 1} /Root 1 0 R >>\nstartxref\n{xref}\n%%EOF\n");
+            return Encoding.ASCII.GetBytes(pdf.ToString());
         }
 
         object ToolCategories(JsonObject b, Member u)

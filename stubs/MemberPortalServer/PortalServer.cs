@@ -1,6 +1,7 @@
 // Stand-in for the hosts of the member-portal API (GlobalData.serviceURL, here "<base>/api/") and of
 // Zoom's v2 API (GlobalData.zoomServiceURL, here "<base>/v2/"), which cannot be had: hosting, routing
-// and the JSON every answer is written as, errors and unknown paths included.
+// and the JSON every answer is written as, errors and unknown paths included; and the PDF files the
+// seed's tools link to (/files/...).
 using System.Text.Encodings.Web;
 using System.Text.Json;
 using System.Text.Json.Nodes;
@@ -54,7 +55,10 @@ namespace MemberPortalServer
                 }
             });
             app.MapGet("/api/{name}", (HttpContext ctx, string name) => Write(ctx, portal.Get(name)));
-            app.MapPost("/api/{name}", async (HttpContext ctx, string name) => await Write(ctx, portal.Post(name, await Body(ctx))));
+            app.MapPost("/api/{name}", async (HttpContext ctx, string name) =>
+                await Write(ctx, portal.Post(name, await Body(ctx), ctx.Request.Scheme + "://" + ctx.Request.Host)));
+            app.MapGet("/files/{name}", (string name) => portal.File(name) is byte[] pdf
+                ? Results.File(pdf, "application/pdf") : Results.Json(new { Success = 0, message = "not found" }, Json, statusCode: 404));
             app.MapPost("/v2/webinars/{id}/registrants", async (HttpContext ctx, string id) =>
                 await Write(ctx, zoom.Register(ctx.Request.Headers.Authorization, id, await Body(ctx))));
             app.MapGet("/v2/webinars/{id}/registrants", (HttpContext ctx, string id) =>

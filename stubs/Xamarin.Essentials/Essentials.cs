@@ -1,6 +1,7 @@
 // Stand-in for Xamarin.Essentials 1.8.1 on a phone: the same assembly name, version, namespace
 // and signatures for the members the app calls. Connectivity reads this machine's network
-// state; Launcher, Share and MediaPicker print what a phone would open, share or pick.
+// state (none in airplane mode); Launcher, Share and MediaPicker print what a phone would
+// open, share or pick.
 using System;
 using System.IO;
 using System.Linq;
@@ -20,11 +21,16 @@ namespace Xamarin.Essentials
 
     public static class Connectivity
     {
+        /// <summary>The phone's airplane mode: while it is on, the phone has no network.</summary>
+        public static bool AirplaneMode { get; set; }
+
         /// <summary>Internet when a network that is up has a gateway, Local when it has none.</summary>
         public static NetworkAccess NetworkAccess
         {
             get
             {
+                if (AirplaneMode)
+                    return NetworkAccess.None;
                 NetworkInterface[] up = NetworkInterface.GetAllNetworkInterfaces()
                     .Where(n => n.OperationalStatus == OperationalStatus.Up && n.NetworkInterfaceType != NetworkInterfaceType.Loopback)
                     .ToArray();

@@ -142,6 +142,7 @@ namespace DrataVio.ViewModel
             user.profileImage = downlineUser.Image;
             user.email = downlineUser.Email;
             user.upline = downlineUser.Upline;
+            user.dob = downlineUser.Dob;
             // The count of this level's list is passed on. ListUpLines is null until loading
             // succeeds, so a tap before that throws.
             user.MainChildcounter = ListUpLines.Count;

@@ -148,6 +148,7 @@ namespace DrataVio.ViewModel
             user.profileImage = downlineUser.Image;
             user.email = downlineUser.Email;
             user.upline = downlineUser.Upline;
+            user.dob = downlineUser.Dob;
             // ListUpLines is null until loading has succeeded, so a tap before that throws here.
             user.MainChildcounter = ListUpLines.Count;
             await navigation.PushAsync(NextLevel(user));

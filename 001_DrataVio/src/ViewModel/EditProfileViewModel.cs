@@ -1,5 +1,4 @@
 using System;
-using System.Globalization;
 using System.Linq;
 using System.Threading.Tasks;
 using DrataVio.DTO;
@@ -7,6 +6,7 @@ using DrataVio.Helper;
 using DrataVio.STEntities.Request;
 using DrataVio.STEntities.Response;
 using Newtonsoft.Json;
+using Xamarin.Forms;
 
 namespace DrataVio.ViewModel
 {
@@ -38,11 +38,13 @@ namespace DrataVio.ViewModel
             // The registration form's command would pop the page; Update has nothing to run.
             EditProfileCommand = null;
             // The country list loads in the base constructor; once it is there the picker shows
-            // the member's own country, as the Meeting page does.
+            // the member's own country. The picker takes the list on the main thread after this
+            // handler, and taking it clears its selection (a null SelectedCountry throws), so the
+            // choice is queued behind it.
             PropertyChanged += (sender, e) =>
             {
                 if (e.PropertyName == nameof(ListCountries))
-                    SelectMemberCountry();
+                    Device.BeginInvokeOnMainThread(() => Device.BeginInvokeOnMainThread(SelectMemberCountry));
             };
             SelectMemberCountry();
             _ = Task.Run(async () => await GetProfile());
@@ -84,12 +86,9 @@ namespace DrataVio.ViewModel
                     Email.Data = user.email;
                     Image = user.profileImage;
                     HomeAddress = user.address;
+                    // The hidden date picker takes it, and the page's DateSelected handler writes
+                    // the day and month text.
                     DateOfBirth = user.dob;
-                    DateTime date;
-                    if (DateTime.TryParse(user.dob, CultureInfo.InvariantCulture, DateTimeStyles.None, out date))
-                    {
-                        FormattedDateOfBirth = date.ToString("d MMMM", DateCulture());
-                    }
                 }
             }
             catch (Exception ex)
@@ -100,21 +99,6 @@ namespace DrataVio.ViewModel
             {
                 IsBusy = false;
             }
-        }
-
-        /// <summary>
-        /// The culture whose month names the page's date handler writes: English, Chinese or
-        /// Indonesian (CurrentLocale's ms-MY would give Malay names).
-        /// </summary>
-        static CultureInfo DateCulture()
-        {
-            if (SessionHelper.SelectedLanguage.Contains("English"))
-                return new CultureInfo("en-GB");
-            if (SessionHelper.SelectedLanguage.Contains("Chinese"))
-                return new CultureInfo("zh-Hans");
-            if (SessionHelper.SelectedLanguage.Contains("Bahasa"))
-                return new CultureInfo("id-ID");
-            return new CultureInfo("en-GB");
         }
         #endregion Methods
     }

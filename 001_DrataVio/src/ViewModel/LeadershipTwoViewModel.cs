@@ -300,7 +300,7 @@ namespace DrataVio.ViewModel
                 LeadershipResponse response = JsonConvert.DeserializeObject<LeadershipResponse>(responseRequest.ToString());
                 try
                 {
-                    response.Leaderships.First().Date = DateTimeOffset.Parse(response.Leaderships.First().Date.ToString("dd MMMMM"));
+                    response.Leaderships.First().Date = DateTimeOffset.Parse(response.Leaderships.First().Date.ToString("dd MMMMM yyyy"));
                 }
                 catch { }
 

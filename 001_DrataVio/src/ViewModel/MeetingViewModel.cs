@@ -128,10 +128,9 @@ namespace DrataVio.ViewModel
                 SelectedImage = selectedCountry.image;
                 NotifyPropertyChanged(nameof(SelectedCountry));
 
-                Task.Run(async () => { await GetMeetings(); });
                 // Both the filtered list and the full set of calendar markers are reloaded for the
-                // new country.
-                Task.Run(async () => { await GetAllMeetings(SelectedCountry.id.ToString()); });
+                // new country, the full set last, so that its markers are the ones kept.
+                Task.Run(async () => { await GetMeetings(); await GetAllMeetings(SelectedCountry.id.ToString()); });
             }
         }
 
@@ -208,8 +207,7 @@ namespace DrataVio.ViewModel
 
                 countrySelected = value;
                 NotifyPropertyChanged(nameof(CountrySelected));
-                Task.Run(async () => { await GetMeetings(); });
-                Task.Run(async () => { await GetAllMeetings(SelectedCountry.id.ToString()); });
+                Task.Run(async () => { await GetMeetings(); await GetAllMeetings(SelectedCountry.id.ToString()); });
             }
         }
         public MeetingViewModel()

@@ -71,6 +71,9 @@ namespace DrataVio.ViewModel
             {
                 _isPdfViewerVisible = value;
                 NotifyPropertyChanged("IsPdfViewerVisible");
+                // The viewer lives in the popup: hiding it (back on the page) closes the popup.
+                if (!value && _popup != null)
+                    _ = ClosePopup();
             }
         }
 
