@@ -63,11 +63,17 @@ namespace DrataVio.Tests
             HostConsole.EnqueueAnswer(button);
         }
 
-        /// <summary>Runs the main thread's queue until the condition holds (10 s unless told).</summary>
+        /// <summary>
+        /// Runs the main thread's queue until the condition holds (10 s unless told), then runs what
+        /// was already posted by then, such as the binding updates of the same change.
+        /// </summary>
         public void RunUntil(Func<bool> condition, TimeSpan? timeout = null)
         {
+            bool settled = false;
             if (!Looper.MainLooper.RunUntil(condition, timeout ?? TimeSpan.FromSeconds(10)))
                 throw new TimeoutException("Timed out. Last lines shown:\n" + string.Join("\n", Log.TakeLast(15)));
+            Looper.MainLooper.Post(() => settled = true);
+            Looper.MainLooper.RunUntil(() => settled, TimeSpan.FromSeconds(10));
         }
 
         /// <summary>Runs the queue until a page of type T is on top, and returns it.</summary>

@@ -94,8 +94,11 @@ namespace DrataVio.Tests
                     command.Execute(null);
                     // The title and the session's own date, year included, from the server.
                     string date = DateTime.Today.AddDays(day).ToString("dd MMMM yyyy");
+                    // Bindings follow the loaded session on the main thread, the banner's link among them.
                     app.RunUntil(() => All(app.CurrentPage).OfType<Label>().Count(l => l.Text == title || l.Text == date) == 2
-                        && !((BaseViewModel)app.CurrentPage.BindingContext).IsBusy);
+                        && !((BaseViewModel)app.CurrentPage.BindingContext).IsBusy
+                        && All(app.CurrentPage).OfType<Image>().First().GestureRecognizers.OfType<TapGestureRecognizer>().First().CommandParameter != null
+                        && ButtonOf(app.CurrentPage, AppResources.TxtGoToZoom).CommandParameter != null);
                     var page = app.CurrentPage;
                     string zoom = "[open] https://zoom.example/j/" + webinar;
                     int opened = app.Log.Count(l => l == zoom);

@@ -38,15 +38,15 @@ namespace DrataVio.ViewModel
             // The registration form's command would pop the page; Update has nothing to run.
             EditProfileCommand = null;
             // The country list loads in the base constructor; once it is there the picker shows
-            // the member's own country. The picker takes the list on the main thread after this
-            // handler, and taking it clears its selection (a null SelectedCountry throws), so the
-            // choice is queued behind it.
+            // the member's own country. The picker takes the list on the main thread (or when the
+            // page binds, if the list came first), and taking it clears its selection (a null
+            // SelectedCountry throws), so the choice is queued behind it.
             PropertyChanged += (sender, e) =>
             {
                 if (e.PropertyName == nameof(ListCountries))
                     Device.BeginInvokeOnMainThread(() => Device.BeginInvokeOnMainThread(SelectMemberCountry));
             };
-            SelectMemberCountry();
+            Device.BeginInvokeOnMainThread(() => Device.BeginInvokeOnMainThread(SelectMemberCountry));
             _ = Task.Run(async () => await GetProfile());
         }
         #endregion Constructor
@@ -56,7 +56,11 @@ namespace DrataVio.ViewModel
         {
             var country = ListCountries?.FirstOrDefault(x => x.id.ToString() == SessionHelper.CountryId);
             if (country != null)
+            {
                 SelectedCountry = country;
+                // Shown again even when already chosen, as the picker may have cleared it since.
+                NotifyPropertyChanged(nameof(SelectedCountry));
+            }
         }
 
         async Task GetProfile()

@@ -506,13 +506,16 @@ namespace DrataVio.ViewModel
                         WebinarID = dc.Webinar_ID,
                         MeetingTypeColor = !string.IsNullOrEmpty(dc.Type) ? dc.Type.Contains("Business") ? "Blue" : "Green" : ""
                     }).OrderBy(x => x.sortDateTime).ToList();
-                    ListMeetings = new ObservableCollection<MeetingModel>();
+                    // Filled before it is shown: loads that overlap would otherwise add into each
+                    // other's list.
+                    var meetings = new ObservableCollection<MeetingModel>();
 
                     foreach (var item in list)
                     {
                         item.EventDate = Convert.ToDateTime(item.EventDate).ToString("dd MMMM yyyy");
-                        ListMeetings.Add(item);
+                        meetings.Add(item);
                     }
+                    ListMeetings = meetings;
 
                     foreach (var mtg in list)
                     {

@@ -89,9 +89,8 @@ namespace DrataVio.ViewModel
                 if (selectedCountry == value)
                     return;
                 selectedCountry = value;
-                // Any country set here must be non-null, because its image is read before the
-                // change notification; clearing the picker by setting null would throw.
-                SelectedImage = selectedCountry.image;
+                // The picker clears its selection (null) when it takes a new list.
+                SelectedImage = selectedCountry?.image;
                 NotifyPropertyChanged(nameof(SelectedCountry));
             }
         }
