@@ -1,6 +1,5 @@
 // Account and session jobs through the pages: log in, register, forgot and change password, log out
 // and the app language, as the seeded member 1001 (member@example.com, Malaysia, level SAP).
-using System.Collections.Generic;
 using System.Linq;
 using DrataVio.Controls;
 using DrataVio.DTO;
@@ -11,22 +10,12 @@ using DrataVio.View;
 using DrataVio.ViewModel;
 using Xamarin.Forms;
 using Xunit;
+using static DrataVio.Tests.AppHost;
 
 namespace DrataVio.Tests
 {
     public class AccountTests
     {
-        static IEnumerable<T> All<T>(Element root) where T : Element
-        {
-            foreach (var child in ((IElementController)root).LogicalChildren)
-            {
-                if (child is T t)
-                    yield return t;
-                foreach (var d in All<T>(child))
-                    yield return d;
-            }
-        }
-
         static CustomEntry Entry(Page page, string placeholder) => All<CustomEntry>(page).Single(e => e.Placeholder == placeholder);
 
         static void Tap(Page page, string label) => ((TapGestureRecognizer)All<Label>(page).Single(l => l.Text == label).GestureRecognizers[0]).SendTapped(null);
@@ -38,31 +27,13 @@ namespace DrataVio.Tests
         /// <summary>Runs until an alert with this message has been shown.</summary>
         static void Alert(AppHost app, string message) => app.RunUntil(() => app.Log.Any(l => l.StartsWith("[alert]") && l.Contains(" | " + message + " | ")));
 
-        static Login TypeLogin(AppHost app, string email, string password)
-        {
-            var login = app.WaitFor<Login>();
-            login.FindByName<CustomEntry>("EmailEntry").Text = email;
-            login.FindByName<CustomEntry>("PasswordEntry").Text = password;
-            var button = login.FindByName<GradientButton>("LoginButton");
-            button.Command.Execute(button.CommandParameter);
-            return login;
-        }
-
-        static Dashboard LogIn(AppHost app, string email = "member@example.com", string password = "Member123")
-        {
-            TypeLogin(app, email, password);
-            return app.WaitFor<Dashboard>();
-        }
-
         /// <summary>Logs in, taps the Dashboard's Profile tile and waits for the member's profile.</summary>
         static Profile OpenProfile(AppHost app)
         {
-            var tiles = All<CollectionView>(LogIn(app)).First(c => c.ItemsSource is IEnumerable<DashboardModel>);
-            var tile = (Xamarin.Forms.View)tiles.ItemTemplate.CreateContent();
-            tile.BindingContext = ((IEnumerable<DashboardModel>)tiles.ItemsSource).First(t => t.Title == AppResources.TxtProfile);
-            tile.GestureRecognizers.OfType<TapGestureRecognizer>().First().SendTapped(tile);
+            app.OpenTile(app.LogIn(), AppResources.TxtProfile);
             var profile = app.WaitFor<Profile>();
-            app.RunUntil(() => ((ProfileViewModel)profile.BindingContext).Profile != null);
+            var vm = (ProfileViewModel)profile.BindingContext;
+            app.RunUntil(() => vm.Profile != null && !vm.IsBusy);
             return profile;
         }
 
@@ -99,7 +70,7 @@ namespace DrataVio.Tests
         {
             using (var app = new AppHost())
             {
-                LogIn(app);
+                app.LogIn();
 
                 Assert.False(string.IsNullOrEmpty(SessionHelper.AccessToken));
                 Assert.Equal(new[] { "1001", "5", "SAP" }, new[] { SessionHelper.UserId, SessionHelper.CountryId, SessionHelper.Levels });
@@ -111,15 +82,15 @@ namespace DrataVio.Tests
         {
             using (var app = new AppHost())
             {
-                var login = TypeLogin(app, "", "Member123");
+                var login = app.TypeLogin("", "Member123");
                 var email = login.FindByName<CustomEntry>("EmailEntry");
                 Assert.True(email.IsBorderErrorVisible);
                 Assert.Equal("Email is required", email.ErrorText);
-                TypeLogin(app, "member.galrivio.test", "Member123");
+                app.TypeLogin("member.galrivio.test", "Member123");
                 Assert.Equal("Email format is not valid", email.ErrorText);
                 Assert.True(NoAlert(app));
 
-                TypeLogin(app, "member@example.com", "member123");
+                app.TypeLogin("member@example.com", "member123");
                 Alert(app, AppResources.TxtLoginFailed);
                 Assert.Same(login, app.CurrentPage);
                 Assert.Equal("", SessionHelper.AccessToken);
@@ -155,7 +126,7 @@ namespace DrataVio.Tests
                 ((IButtonController)register).SendClicked();
 
                 Alert(app, AppResources.TxtRegisterSuccess);
-                LogIn(app, "siti.aminah@example.com", "Siti12345");
+                app.LogIn("siti.aminah@example.com", "Siti12345");
                 Assert.Equal("5", SessionHelper.CountryId);
             }
         }
@@ -238,7 +209,7 @@ namespace DrataVio.Tests
 
                 app.Answer(true);
                 LogoutButton(profile).Command.Execute(null);
-                LogIn(app, "member@example.com", "Fresh4567");
+                app.LogIn("member@example.com", "Fresh4567");
             }
         }
 
@@ -277,7 +248,7 @@ namespace DrataVio.Tests
 
                 Assert.Contains(All<Label>(app.WaitFor<Login>()), l => l.Text == "欢迎");
                 Assert.Equal("Chinese", SessionHelper.SelectedLanguage);
-                Assert.Contains("全新TR90入门套装", FeedTitles(app, LogIn(app)));
+                Assert.Contains("全新TR90入门套装", FeedTitles(app, app.LogIn()));
             }
         }
 

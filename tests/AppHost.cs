@@ -9,6 +9,8 @@ using System.Threading;
 using Android.App;
 using Android.OS;
 using DrataVio.Helper;
+using DrataVio.Model;
+using DrataVio.View;
 using galriVio.Droid;
 using MemberPortalServer;
 using Plugin.Settings;
@@ -81,6 +83,51 @@ namespace DrataVio.Tests
         {
             RunUntil(() => CurrentPage is T, timeout);
             return (T)CurrentPage;
+        }
+
+        /// <summary>Types the credentials on the Login page and presses Log in; returns that page.</summary>
+        public Login TypeLogin(string email, string password)
+        {
+            var login = WaitFor<Login>();
+            login.FindByName<Entry>("EmailEntry").Text = email;
+            login.FindByName<Entry>("PasswordEntry").Text = password;
+            var button = login.FindByName<Button>("LoginButton");
+            button.Command.Execute(button.CommandParameter);
+            return login;
+        }
+
+        /// <summary>Logs in through the Login page (the seeded member unless told) and waits for the Dashboard.</summary>
+        public Dashboard LogIn(string email = "member@example.com", string password = "Member123")
+        {
+            TypeLogin(email, password);
+            return WaitFor<Dashboard>();
+        }
+
+        /// <summary>Builds the Dashboard tile with this title, as its list's template draws it, and taps it.</summary>
+        public void OpenTile(Dashboard dashboard, string title)
+        {
+            var tiles = All<CollectionView>(dashboard).First(c => c.ItemsSource is IEnumerable<DashboardModel>);
+            var tile = (Xamarin.Forms.View)tiles.ItemTemplate.CreateContent();
+            tile.BindingContext = ((IEnumerable<DashboardModel>)tiles.ItemsSource).First(t => t.Title == title);
+            Tap(tile);
+        }
+
+        /// <summary>The element and everything below it, depth first.</summary>
+        public static IEnumerable<Element> All(Element root)
+        {
+            return new[] { root }.Concat(((IElementController)root).LogicalChildren.SelectMany(All));
+        }
+
+        /// <summary>The elements of type T among the element and everything below it, depth first.</summary>
+        public static IEnumerable<T> All<T>(Element root) where T : Element
+        {
+            return All(root).OfType<T>();
+        }
+
+        /// <summary>Taps the view's first TapGestureRecognizer, the view as the sender.</summary>
+        public static void Tap(Xamarin.Forms.View view)
+        {
+            view.GestureRecognizers.OfType<TapGestureRecognizer>().First().SendTapped(view);
         }
 
         public void Dispose()

@@ -15,6 +15,7 @@ using Newtonsoft.Json.Linq;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xunit;
+using static DrataVio.Tests.AppHost;
 
 namespace DrataVio.Tests
 {
@@ -31,18 +32,8 @@ namespace DrataVio.Tests
                 var ok = login.FindByName<Button>("LanguageOkButton");
                 ok.Command.Execute(ok.CommandParameter);
                 app.RunUntil(() => app.CurrentPage is Login page && page != login);
-                login = (Login)app.CurrentPage;
             }
-            login.FindByName<Entry>("EmailEntry").Text = "member@example.com";
-            login.FindByName<Entry>("PasswordEntry").Text = "Member123";
-            var button = login.FindByName<Button>("LoginButton");
-            button.Command.Execute(button.CommandParameter);
-            return app.WaitFor<Dashboard>();
-        }
-
-        static IEnumerable<Element> Descendants(Element e)
-        {
-            return new[] { e }.Concat(((IElementController)e).LogicalChildren.SelectMany(Descendants));
+            return app.LogIn();
         }
 
         /// <summary>Builds the view a collection shows for the item and taps it.</summary>
@@ -54,19 +45,15 @@ namespace DrataVio.Tests
             Tap(view);
         }
 
-        static void Tap(Xamarin.Forms.View view)
-        {
-            ((TapGestureRecognizer)view.GestureRecognizers[0]).SendTapped(view);
-        }
-
         static void Back(AppHost app)
         {
             app.CurrentPage.Navigation.PopAsync();
         }
 
+        /// <summary>Taps the tile in the Dashboard's only list, the tile placed in the list.</summary>
         static void OpenTile(AppHost app, Dashboard dashboard, string title)
         {
-            var tiles = Descendants(dashboard).OfType<CollectionView>().Single();
+            var tiles = All(dashboard).OfType<CollectionView>().Single();
             TapItem(tiles, ((DashboardViewModel)dashboard.BindingContext).DashboardList.Single(t => t.Title == title));
         }
 
@@ -129,20 +116,20 @@ namespace DrataVio.Tests
 
                 TapItem(page.FindByName<CollectionView>("stories"), feeds.ListFeeds[0]);
                 var story = app.WaitFor<FeedsView>();
-                var texts = Descendants(story).OfType<Label>().Select(l => l.Text).ToList();
+                var texts = All(story).OfType<Label>().Select(l => l.Text).ToList();
                 Assert.Contains(DateTime.Today.AddDays(-1).ToString("dd MMMM yyyy"), texts);
                 Assert.Contains("焕新的TR90入门套装本月上市，附赠前30天的全新指南。", texts);
-                var image = Descendants(story).OfType<Image>().Single();
+                var image = All(story).OfType<Image>().Single();
                 Assert.Equal("https://cdn.memberportal.example/feeds/1.jpg", ((UriImageSource)image.Source).Uri.ToString());
 
-                Tap(Descendants(story).OfType<Label>().Single(l => l.Text == "https://news.memberportal.example/4"));
+                Tap(All(story).OfType<Label>().Single(l => l.Text == "https://news.memberportal.example/4"));
                 app.RunUntil(() => app.Log.Contains("[open] https://news.memberportal.example/4"));
 
-                var video = Descendants(story).OfType<ImageButton>().Single(b => b.IsVisible);
+                var video = All(story).OfType<ImageButton>().Single(b => b.IsVisible);
                 video.Command.Execute(video.CommandParameter);
                 var popup = app.WaitFor<PdfWebViewPopUp>();
                 Assert.Equal("https://video.memberportal.example/embed/tr90intro1", ((UrlWebViewSource)popup.FindByName<WebView>("webView").Source).Url);
-                Tap(Descendants(popup).OfType<Label>().Single(l => l.Text == "Close"));
+                Tap(All(popup).OfType<Label>().Single(l => l.Text == "Close"));
                 app.WaitFor<FeedsView>();
 
                 var titleView = (Grid)NavigationPage.GetTitleView(story);
@@ -167,7 +154,7 @@ namespace DrataVio.Tests
                 var ranks = app.WaitFor<SuccessStoryUsers>();
                 var expected = new[] { "Executive Brand Director", "Presidential Director", "Circle of Excellence 1",
                     "Circle of Excellence 2", "Circle of Excellence 3", "Circle of Excellence 4" };
-                var tiles = Descendants(ranks).OfType<Frame>().ToList();
+                var tiles = All(ranks).OfType<Frame>().ToList();
                 Assert.Equal(6, tiles.Count);
                 for (int i = 0; i < 6; i++)
                 {
@@ -180,7 +167,7 @@ namespace DrataVio.Tests
                     var story = app.WaitFor<FeedsView>();
                     Assert.Equal(stories.ListSuccessStories[1].title, ((FeedsViewViewModel)story.BindingContext).Title.Data);
                     // A story without a link or a video shows neither.
-                    Assert.DoesNotContain(Descendants(story).OfType<Xamarin.Forms.View>(), v => v.IsVisible && (v is ImageButton || v is Label && v.GestureRecognizers.Count > 0));
+                    Assert.DoesNotContain(All(story).OfType<Xamarin.Forms.View>(), v => v.IsVisible && (v is ImageButton || v is Label && v.GestureRecognizers.Count > 0));
                     Back(app);
                     app.WaitFor<SuccessStories>();
                     Back(app);

@@ -11,6 +11,7 @@ using DrataVio.View;
 using DrataVio.ViewModel;
 using Xamarin.Forms;
 using Xunit;
+using static DrataVio.Tests.AppHost;
 
 namespace DrataVio.Tests
 {
@@ -19,19 +20,9 @@ namespace DrataVio.Tests
     {
         static LeaderViewModel LogIn(AppHost app, string email = "member@example.com", string password = "Member123")
         {
-            var login = app.WaitFor<Login>();
-            login.FindByName<Entry>("EmailEntry").Text = email;
-            login.FindByName<Entry>("PasswordEntry").Text = password;
-            var button = login.FindByName<Button>("LoginButton");
-            button.Command.Execute(button.CommandParameter);
-            app.WaitFor<Dashboard>();
+            app.LogIn(email, password);
             // LeaderViewModel has no page: it is created as a page would create it.
             return new LeaderViewModel { navigation = app.CurrentPage.Navigation };
-        }
-
-        static IEnumerable<Element> All(Element e)
-        {
-            return new[] { e }.Concat(e.LogicalChildren.SelectMany(All));
         }
 
         static void Tap(Xamarin.Forms.View view)

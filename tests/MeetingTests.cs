@@ -17,13 +17,12 @@ using Xamarin.Plugin.Calendar.Controls;
 using Xamarin.Plugin.Calendar.Models;
 using Xunit;
 using FormsView = Xamarin.Forms.View;
+using static DrataVio.Tests.AppHost;
 
 namespace DrataVio.Tests
 {
     public class MeetingTests
     {
-        static IEnumerable<Element> All(Element e) => new[] { e }.Concat(e.LogicalChildren.SelectMany(All));
-
         static DateTime Day(int offset) => DateTime.Today.AddDays(offset);
 
         static void Tap(Element element)
@@ -56,15 +55,7 @@ namespace DrataVio.Tests
         /// <summary>Logs the seed member in through the Login page and taps the Meetings tile.</summary>
         static Meeting OpenMeetings(AppHost app)
         {
-            var login = app.WaitFor<Login>();
-            login.FindByName<Entry>("EmailEntry").Text = "member@example.com";
-            login.FindByName<Entry>("PasswordEntry").Text = "Member123";
-            login.FindByName<Button>("LoginButton").Command.Execute(null);
-            var dashboard = app.WaitFor<Dashboard>();
-            var tiles = All(dashboard).OfType<CollectionView>().First(c => c.ItemsSource is IEnumerable<DashboardModel>);
-            var tile = (FormsView)tiles.ItemTemplate.CreateContent();
-            tile.BindingContext = ((IEnumerable<DashboardModel>)tiles.ItemsSource).First(t => t.Title == AppResources.TxtMeetings);
-            Tap(tile);
+            app.OpenTile(app.LogIn(), AppResources.TxtMeetings);
             var page = app.WaitFor<Meeting>();
             // Loaded once it shows the meetings and has the server's countries.
             app.RunUntil(() => Titles(page) != "" && ((MeetingViewModel)page.BindingContext).ListCountries != null);

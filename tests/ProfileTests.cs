@@ -9,22 +9,12 @@ using DrataVio.View;
 using DrataVio.ViewModel;
 using Xamarin.Forms;
 using Xunit;
+using static DrataVio.Tests.AppHost;
 
 namespace DrataVio.Tests
 {
     public class ProfileTests
     {
-        static IEnumerable<T> All<T>(Element root) where T : Element
-        {
-            foreach (var child in ((IElementController)root).LogicalChildren)
-            {
-                if (child is T t)
-                    yield return t;
-                foreach (var d in All<T>(child))
-                    yield return d;
-            }
-        }
-
         static string Texts(Element root) => string.Join("|", All<Label>(root).Select(l => l.Text ?? l.FormattedText?.ToString()));
 
         /// <summary>An item of a list as its template shows it.</summary>
@@ -35,22 +25,10 @@ namespace DrataVio.Tests
             return view;
         }
 
-        static void Tap(Xamarin.Forms.View view)
-        {
-            view.GestureRecognizers.OfType<TapGestureRecognizer>().First().SendTapped(view);
-        }
-
         /// <summary>Logs in as the member, opens the Profile tile and waits for the server's profile.</summary>
         static Profile OpenProfile(AppHost app)
         {
-            var login = app.WaitFor<Login>();
-            login.FindByName<Entry>("EmailEntry").Text = "member@example.com";
-            login.FindByName<Entry>("PasswordEntry").Text = "Member123";
-            var button = login.FindByName<Button>("LoginButton");
-            button.Command.Execute(button.CommandParameter);
-            var dashboard = app.WaitFor<Dashboard>();
-            var tiles = All<CollectionView>(dashboard).First(c => c.ItemsSource is IEnumerable<DashboardModel>);
-            Tap(Item(tiles, ((IEnumerable<DashboardModel>)tiles.ItemsSource).First(t => t.Title == Resources.AppResources.TxtProfile)));
+            app.OpenTile(app.LogIn(), Resources.AppResources.TxtProfile);
             var profile = app.WaitFor<Profile>();
             app.RunUntil(() => All<Label>(profile).Count(l => !string.IsNullOrEmpty(l.Text)) == 7);
             return profile;
@@ -84,7 +62,7 @@ namespace DrataVio.Tests
                 var vm = (EditProfileViewModel)page.BindingContext;
                 var countries = page.FindByName<Picker>("LanguagePicker");
                 var birthday = page.FindByName<Entry>("registerDOBEntry");
-                app.RunUntil(() => !string.IsNullOrEmpty(birthday.Text) && countries.SelectedItem != null);
+                app.RunUntil(() => !string.IsNullOrEmpty(birthday.Text) && countries.ItemsSource == vm.ListCountries && countries.SelectedItem != null);
 
                 Assert.Equal(new[] { "Mei Ling", "Tan", "123456789", "member@example.com", "5 March", "12 Jalan Bukit Bintang, Kuala Lumpur" },
                     new[] { "FirstNameEntry", "LastNameEntry", "TelEntry", "EmailEntry", "registerDOBEntry", "HomeAddressEntry" }.Select(n => page.FindByName<Entry>(n).Text));

@@ -14,6 +14,7 @@ using DrataVio.ViewModel;
 using Syncfusion.SfPdfViewer.XForms;
 using Xamarin.Forms;
 using Xunit;
+using static DrataVio.Tests.AppHost;
 
 namespace DrataVio.Tests
 {
@@ -29,34 +30,23 @@ namespace DrataVio.Tests
                 picker.SelectedItem = picker.ItemsSource.Cast<Languages>().First(l => l.Name == language);
                 Press(login.FindByName<Button>("LanguageOkButton"));
                 app.RunUntil(() => app.CurrentPage is Login page && page != login);
-                login = (Login)app.CurrentPage;
             }
-            login.FindByName<Entry>("EmailEntry").Text = "member@example.com";
-            login.FindByName<Entry>("PasswordEntry").Text = "Member123";
-            Press(login.FindByName<Button>("LoginButton"));
-            return app.WaitFor<Dashboard>();
+            return app.LogIn();
         }
 
         /// <summary>Taps the Dashboard's Tools tile and waits for the hub.</summary>
         static BusinessSupport OpenTools(AppHost app, string language = null)
         {
-            var dashboard = LogIn(app, language);
-            var tiles = Descendants(dashboard).OfType<CollectionView>().First(c => c.ItemsSource is IEnumerable<DashboardModel>);
-            Tap(tiles, ((IEnumerable<DashboardModel>)tiles.ItemsSource).First(t => t.Title == AppResources.TxtTools));
+            app.OpenTile(LogIn(app, language), AppResources.TxtTools);
             return app.WaitFor<BusinessSupport>();
         }
 
         /// <summary>Builds the view a collection shows for the item and taps it.</summary>
-        static void Tap(ItemsView items, object item)
+        static void TapItem(ItemsView items, object item)
         {
             var view = (Xamarin.Forms.View)items.ItemTemplate.CreateContent();
             view.BindingContext = item;
-            ((TapGestureRecognizer)view.GestureRecognizers[0]).SendTapped(view);
-        }
-
-        static IEnumerable<Element> Descendants(Element e)
-        {
-            return new[] { e }.Concat(((IElementController)e).LogicalChildren.SelectMany(Descendants));
+            Tap(view);
         }
 
         static void Press(Button button)
@@ -76,7 +66,7 @@ namespace DrataVio.Tests
         /// <summary>The page's lists, once each is filled.</summary>
         static List<ListView> Lists(AppHost app, Page page)
         {
-            var lists = Descendants(page).OfType<ListView>().ToList();
+            var lists = All(page).OfType<ListView>().ToList();
             app.RunUntil(() => lists.All(l => l.ItemsSource != null));
             return lists;
         }
@@ -91,7 +81,7 @@ namespace DrataVio.Tests
         {
             var view = ((ViewCell)list.TemplatedItems[index]).View;
             view = (view as ScrollView)?.Content ?? view;
-            ((TapGestureRecognizer)view.GestureRecognizers[0]).SendTapped(view);
+            Tap(view);
             return app.WaitFor<ToolDetailsPage>();
         }
 
@@ -110,7 +100,7 @@ namespace DrataVio.Tests
                 var hub = OpenTools(app);
 
                 Assert.Equal(AppResources.TxtTools, hub.Title);
-                Assert.Equal(new[] { "General Pack", "TR90 Pack", "Products", "Business" }, Descendants(hub).OfType<Button>().Select(b => b.Text));
+                Assert.Equal(new[] { "General Pack", "TR90 Pack", "Products", "Business" }, All(hub).OfType<Button>().Select(b => b.Text));
             }
         }
 
@@ -119,7 +109,7 @@ namespace DrataVio.Tests
         {
             using (var app = new AppHost())
             {
-                var pack = Open<GeneralPack>(app, Descendants(OpenTools(app)).OfType<Button>().First());
+                var pack = Open<GeneralPack>(app, All(OpenTools(app)).OfType<Button>().First());
                 var lists = Lists(app, pack);
 
                 Assert.Equal("General Pack", pack.Title);
@@ -139,7 +129,7 @@ namespace DrataVio.Tests
             using (var app = new AppHost())
             {
                 var hub = OpenTools(app);
-                var packs = Descendants(hub).OfType<Button>().ToList();
+                var packs = All(hub).OfType<Button>().ToList();
                 var tr90 = Open<TR90>(app, packs[1]);
                 Assert.Equal(AppResources.TxtTR90, tr90.Title);
                 Assert.Equal(new[] { "Sharing by the Legend 1", "Why LanveFen 1", "Sales 1", "Products 1" }, Lists(app, tr90).SelectMany(Titles));
@@ -157,7 +147,7 @@ namespace DrataVio.Tests
                 {
                     var page = Open<ContentPage>(app, packs[2 + p]);
                     Assert.Equal(expected[p][0], string.Join(",", Titles(Lists(app, page).Single())));
-                    var buttons = Descendants(page).OfType<Button>().ToList();
+                    var buttons = All(page).OfType<Button>().ToList();
                     for (int b = 0; b < buttons.Count; b++)
                     {
                         var line = Open<GeneralBusinessSupport>(app, buttons[b]);
@@ -176,23 +166,23 @@ namespace DrataVio.Tests
         {
             using (var app = new AppHost())
             {
-                var pack = Open<GeneralPack>(app, Descendants(OpenTools(app)).OfType<Button>().First());
+                var pack = Open<GeneralPack>(app, All(OpenTools(app)).OfType<Button>().First());
                 var lists = Lists(app, pack);
                 // Sharing by the Legend 2: two sounds and a video; Product 1: slides; Why LanveFen 1: a PDF.
                 foreach (var (list, index, media) in new[] { (0, 1, "sound,sound,youtube"), (5, 0, "ppt"), (1, 0, "pdf") })
                 {
                     var page = OpenTool(app, lists[list], index);
                     var vm = (ToolDetailsPageViewModel)page.BindingContext;
-                    Assert.Equal(new[] { vm.SelectedTool.title, vm.SelectedTool.description }, Descendants(page).OfType<Label>().Take(2).Select(l => l.Text));
-                    Assert.Equal(vm.SelectedTool.image, ((UriImageSource)Descendants(page).OfType<Image>().First().Source).Uri.ToString());
-                    var icons = Descendants(page).OfType<ImageButton>().Where(b => b.IsVisible).ToList();
+                    Assert.Equal(new[] { vm.SelectedTool.title, vm.SelectedTool.description }, All(page).OfType<Label>().Take(2).Select(l => l.Text));
+                    Assert.Equal(vm.SelectedTool.image, ((UriImageSource)All(page).OfType<Image>().First().Source).Uri.ToString());
+                    var icons = All(page).OfType<ImageButton>().Where(b => b.IsVisible).ToList();
                     Assert.Equal(media, string.Join(",", icons.Select(b => b.CommandParameter)));
                     foreach (var icon in icons)
                     {
                         icon.Command.Execute(icon.CommandParameter);
                         var popup = app.WaitFor<PdfWebViewPopUp>();
-                        var web = Descendants(popup).OfType<WebView>().Single();
-                        var pdf = Descendants(popup).OfType<SfPdfViewer>().Single();
+                        var web = All(popup).OfType<WebView>().Single();
+                        var pdf = All(popup).OfType<SfPdfViewer>().Single();
                         // The PDF in the viewer from the bytes the server sent; any other media in the web view.
                         bool isPdf = media == "pdf";
                         Assert.Equal((isPdf, !isPdf), (pdf.IsVisible, web.IsVisible));
@@ -214,7 +204,7 @@ namespace DrataVio.Tests
                 dashboard.Navigation.PushAsync(new ToolsPage());
                 var page = app.WaitFor<ToolsPage>();
                 var vm = (ToolsPageViewModel)page.BindingContext;
-                var pickers = Descendants(page).OfType<Picker>().ToList();
+                var pickers = All(page).OfType<Picker>().ToList();
                 app.RunUntil(() => vm.Tools != null && pickers[0].Items.Count > 0);
                 Assert.Equal(24, vm.Tools.Count);
 
@@ -227,7 +217,7 @@ namespace DrataVio.Tests
                     Assert.Equal(titles, string.Join(",", vm.Tools.Select(t => t.title)));
                 }
 
-                Tap(page.FindByName<CollectionView>("tools"), vm.Tools[0]);
+                TapItem(page.FindByName<CollectionView>("tools"), vm.Tools[0]);
                 Assert.Equal(AppResources.TxtSpa, app.WaitFor<ToolDetailsPage>().Title);
             }
         }
@@ -237,7 +227,7 @@ namespace DrataVio.Tests
         {
             using (var app = new AppHost())
             {
-                var pack = Open<GeneralPack>(app, Descendants(OpenTools(app, "Chinese")).OfType<Button>().First());
+                var pack = Open<GeneralPack>(app, All(OpenTools(app, "Chinese")).OfType<Button>().First());
                 Assert.Equal(new[] { "传奇分享 1", "传奇分享 2" }, Titles(Lists(app, pack)[0]));
 
                 // The session the server no longer knows: the catalogue shows its refusal.

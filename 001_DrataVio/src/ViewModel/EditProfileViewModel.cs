@@ -1,4 +1,5 @@
 using System;
+using System.ComponentModel;
 using System.Linq;
 using System.Threading.Tasks;
 using DrataVio.DTO;
@@ -37,16 +38,19 @@ namespace DrataVio.ViewModel
         {
             // The registration form's command would pop the page; Update has nothing to run.
             EditProfileCommand = null;
-            // The country list loads in the base constructor; once it is there the picker shows
-            // the member's own country. The picker takes the list on the main thread (or when the
-            // page binds, if the list came first), and taking it clears its selection (a null
-            // SelectedCountry throws), so the choice is queued behind it.
-            PropertyChanged += (sender, e) =>
+            // The country list loads in the base constructor, on another thread; once it is there
+            // the picker shows the member's own country.
+            PropertyChangedEventHandler countriesLoaded = null;
+            countriesLoaded = (sender, e) =>
             {
                 if (e.PropertyName == nameof(ListCountries))
-                    Device.BeginInvokeOnMainThread(() => Device.BeginInvokeOnMainThread(SelectMemberCountry));
+                {
+                    PropertyChanged -= countriesLoaded;
+                    Device.BeginInvokeOnMainThread(SelectMemberCountry);
+                }
             };
-            Device.BeginInvokeOnMainThread(() => Device.BeginInvokeOnMainThread(SelectMemberCountry));
+            PropertyChanged += countriesLoaded;
+            Device.BeginInvokeOnMainThread(SelectMemberCountry);
             _ = Task.Run(async () => await GetProfile());
         }
         #endregion Constructor
@@ -57,8 +61,10 @@ namespace DrataVio.ViewModel
             var country = ListCountries?.FirstOrDefault(x => x.id.ToString() == SessionHelper.CountryId);
             if (country != null)
             {
+                // The list is raised again here on the main thread so that the picker holds it
+                // before the choice: taking a new list clears its selection.
+                NotifyPropertyChanged(nameof(ListCountries));
                 SelectedCountry = country;
-                // Shown again even when already chosen, as the picker may have cleared it since.
                 NotifyPropertyChanged(nameof(SelectedCountry));
             }
         }
