@@ -141,10 +141,28 @@ namespace DrataVio.Tests
                 var list = app.WaitFor<EBPList>().FindByName<ListView>("successStories");
                 app.RunUntil(() => list.ItemsSource is IEnumerable<EBPDTO> items && items.Any());
                 Assert.Equal(new[] { "EBP+ 1", "EBP+ 2" }, ((IEnumerable<EBPDTO>)list.ItemsSource).Select(e => e.Title));
-                var cell = (ViewCell)list.TemplatedItems[0];
-                Tap((Xamarin.Forms.View)All(cell.View).First(e => e is Grid));
-                var detail = app.WaitFor<EBPPlus>();
+                EBPPlus Open(int index)
+                {
+                    Tap((Xamarin.Forms.View)All(((ViewCell)list.TemplatedItems[index]).View).First(e => e is Grid));
+                    return app.WaitFor<EBPPlus>();
+                }
+                ImageButton Share(EBPPlus page) => All<ImageButton>(NavigationPage.GetTitleView(page)).Single();
+
+                // EBP+ 2 is private: no Share.
+                var detail = Open(1);
+                Assert.False(Share(detail).IsVisible);
+                detail.Navigation.PopAsync();
+                app.WaitFor<EBPList>();
+
+                // EBP+ 1 is public: Share shares its title, description and link.
+                detail = Open(0);
                 Assert.Equal("EBP+ 1", detail.Title);
+                Assert.True(Share(detail).IsVisible);
+                Share(detail).Command.Execute(null);
+                app.RunUntil(() => app.Log.Any(l => l.StartsWith("[share] EBP+ 1 | EBP+ 1")));
+                string shared = string.Join("\n", app.Log.SkipWhile(l => !l.StartsWith("[share]")));
+                Assert.Contains("Material for EBP+, part 1.", shared);
+                Assert.Contains("https://video.memberportal.example/embed/tool35", shared);
                 var video = All(detail).OfType<ImageButton>().First(b => b.IsVisible && (string)b.CommandParameter == "youtube");
                 video.Command.Execute(video.CommandParameter);
                 app.RunUntil(() => app.Log.Contains("[popup] DrataVio.PopUp.PdfWebViewPopUp"));

@@ -48,6 +48,10 @@ namespace DrataVio.Tests
 
                 Assert.Equal("Mei Ling|Tan|+60123456789|member@example.com|5 March|12 Jalan Bukit Bintang, Kuala Lumpur|1000", Texts(profile));
                 Assert.IsType<StreamImageSource>(All<Image>(profile).First().Source);
+
+                // The title leads back to the Dashboard.
+                Tap(All<Label>(NavigationPage.GetTitleView(profile)).First());
+                app.WaitFor<Dashboard>();
             }
         }
 
@@ -152,7 +156,9 @@ namespace DrataVio.Tests
                         log.Navigation.PopAsync();
                         app.WaitFor<Downline>();
                     }
-                    Tap(All<Frame>(row).First());
+                    // The row opens the partner's level as the avatar does: the row on the first and
+                    // fourth levels (each a view model of its own), the avatar between.
+                    Tap(level is Downline || level is DownlineFour ? row : All<Frame>(row).First());
                     app.RunUntil(() => app.CurrentPage != level);
                     level = app.CurrentPage;
                     Assert.Equal(step.Header, Texts(level));

@@ -169,7 +169,7 @@ namespace DrataVio.Tests
                 var pack = Open<GeneralPack>(app, All(OpenTools(app)).OfType<Button>().First());
                 var lists = Lists(app, pack);
                 // Sharing by the Legend 2: two sounds and a video; Product 1: slides; Why LanveFen 1: a PDF.
-                foreach (var (list, index, media) in new[] { (0, 1, "sound,sound,youtube"), (5, 0, "ppt"), (1, 0, "pdf") })
+                foreach (var (list, index, media) in new[] { (0, 1, "sound,sound_two,youtube"), (5, 0, "ppt"), (1, 0, "pdf") })
                 {
                     var page = OpenTool(app, lists[list], index);
                     var vm = (ToolDetailsPageViewModel)page.BindingContext;
@@ -187,6 +187,8 @@ namespace DrataVio.Tests
                         bool isPdf = media == "pdf";
                         Assert.Equal((isPdf, !isPdf), (pdf.IsVisible, web.IsVisible));
                         Assert.StartsWith(isPdf ? "%PDF-" : "https://", isPdf ? new StreamReader(pdf.InputFileStream).ReadToEnd() : ((UrlWebViewSource)web.Source).Url);
+                        if ((string)icon.CommandParameter == "sound_two")
+                            Assert.Equal(vm.SelectedTool.sound_link_two, ((UrlWebViewSource)web.Source).Url);
                         Back(app, page);
                     }
                     Back(app, pack);

@@ -23,7 +23,7 @@ namespace MemberPortalServer
         const string DateTimeFormat = "yyyy-MM-dd HH:mm:ss";
         static readonly string[] Languages = { "English", "Chinese", "Bahasa" };
         static readonly string[] StoryKeys = { "id", "title", "description", "image", "date", "link", "video", "banner_link" };
-        static readonly string[] ToolKeys = { "id", "category", "sub_category", "title", "description", "image", "link", "sound_link", "sound_link_two", "ppt_uploads", "pdf_uploads" };
+        static readonly string[] ToolKeys = { "id", "category", "sub_category", "title", "description", "image", "link", "sound_link", "sound_link_two", "ppt_uploads", "pdf_uploads", "status" };
         static readonly string[] EventKeys = { "id", "title", "event_date", "event_info", "link", "status", "created_at", "updated_at" };
         static readonly string[] MeetingKeys = { "id", "title", "status", "type", "meeting_date", "start_time", "end_time", "total_time", "meeting_info", "image", "link", "zoom_link", "webinar_id" };
         static readonly string[] LeadershipKeys = { "title", "description", "image", "date", "time", "link", "link_to_register", "webinar_id" };

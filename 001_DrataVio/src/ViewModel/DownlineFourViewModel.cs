@@ -149,6 +149,11 @@ namespace DrataVio.ViewModel
             await navigation.PushAsync(new DownlineFive(user));
             IsBusy = false;
         });
+
+        /// <summary>
+        /// A tap on the partner's row opens that partner's own partners, as its avatar does.
+        /// </summary>
+        public System.Windows.Input.ICommand OnViewDownlineOneClicked => OnViewDownlineTwoCommand;
         #endregion Commands
     }
 }

@@ -154,6 +154,11 @@ namespace DrataVio.ViewModel
             await navigation.PushAsync(NextLevel(user));
             IsBusy = false;
         });
+
+        /// <summary>
+        /// A tap on the partner's row opens that partner's own partners, as its avatar does.
+        /// </summary>
+        public System.Windows.Input.ICommand OnViewDownlineOneClicked => OnViewDownlineTwoCommand;
         #endregion Commands
     }
 }

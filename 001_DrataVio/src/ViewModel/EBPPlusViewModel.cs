@@ -78,7 +78,9 @@ namespace DrataVio.ViewModel
             switch (type)
             {
                 case "sound":
-                    return !string.IsNullOrEmpty(EBPDetail.SoundLink) ? EBPDetail.SoundLink : EBPDetail.SoundLinkTwo;
+                    return EBPDetail.SoundLink;
+                case "sound_two":
+                    return EBPDetail.SoundLinkTwo;
                 case "youtube":
                     return EBPDetail.Link;
                 case "ppt":

@@ -204,6 +204,11 @@ namespace DrataVio.ViewModel
         #endregion
 
         #region Commands
+        public ICommand GoBackCommand => new Command(async () =>
+        {
+            await navigation.PopAsync();
+        });
+
         public ICommand LogsCommand
         {
             get

@@ -126,8 +126,7 @@ namespace DrataVio.ViewModel
 
         /// <summary>
         /// "sound", "youtube" and "ppt" open the link in the web view, "pdf" in the PDF viewer.
-        /// Both sound buttons pass "sound": the first sound link is played, or the second when
-        /// there is no first.
+        /// The first sound button passes "sound", the second "sound_two".
         /// </summary>
         public ICommand OnWebViewContentSelected => new Command<string>(async (type) =>
         {
@@ -135,7 +134,7 @@ namespace DrataVio.ViewModel
             if (string.IsNullOrEmpty(link))
                 return;
 
-            IsSoundCloudTapped = type == "sound";
+            IsSoundCloudTapped = type.StartsWith("sound");
             if (type == "pdf")
             {
                 try
@@ -187,7 +186,9 @@ namespace DrataVio.ViewModel
             switch (type)
             {
                 case "sound":
-                    return !string.IsNullOrEmpty(SelectedTool.sound_link) ? SelectedTool.sound_link : SelectedTool.sound_link_two;
+                    return SelectedTool.sound_link;
+                case "sound_two":
+                    return SelectedTool.sound_link_two;
                 case "youtube":
                     return SelectedTool.link;
                 case "ppt":
