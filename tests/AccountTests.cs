@@ -24,6 +24,11 @@ namespace DrataVio.Tests
 
         static bool NoAlert(AppHost app) => !app.Log.Any(l => l.StartsWith("[alert]"));
 
+        static int Alerts(AppHost app) => app.Log.Count(l => l.StartsWith("[alert]"));
+
+        /// <summary>Points the app's requests at a local port nothing listens on, as when the network is down.</summary>
+        static void ServerGone() => GlobalData.serviceURL = "http://127.0.0.1:" + FreePort() + "/api/";
+
         /// <summary>Runs until an alert with this message has been shown.</summary>
         static void Alert(AppHost app, string message) => app.RunUntil(() => app.Log.Any(l => l.StartsWith("[alert]") && l.Contains(" | " + message + " | ")));
 
@@ -94,6 +99,15 @@ namespace DrataVio.Tests
                 Alert(app, AppResources.TxtLoginFailed);
                 Assert.Same(login, app.CurrentPage);
                 Assert.Equal("", SessionHelper.AccessToken);
+
+                // A server slow to answer does not hold the screen while the login waits.
+                using (var silent = new SilentServer())
+                {
+                    GlobalData.serviceURL = silent.Address;
+                    app.TypeLogin("member@example.com", "Member123");
+                    Assert.True(silent.MainThreadFree(app));
+                    app.RunUntil(() => !((LoginViewModel)login.BindingContext).IsBusy);
+                }
             }
         }
 
@@ -102,10 +116,18 @@ namespace DrataVio.Tests
         {
             using (var app = new AppHost())
             {
-                var page = OpenRegister(app, "siti.aminah@example.com", "Siti12345");
+                // A plus sign before the @ and a four-letter ending are a valid address, here and at login.
+                var page = OpenRegister(app, "siti.aminah+galri@example.info", "Siti12345");
                 var vm = (RegisterViewModel)page.BindingContext;
                 Assert.Equal("https://cdn.memberportal.example/flags/my.png", vm.SelectedImage);
                 var photo = All<ImageButton>(page).Single();
+                // The photo sheet dismissed without a choice picks nothing and frees the form.
+                var dismiss = new object();
+                MessagingCenter.Subscribe<Page, Xamarin.Forms.Internals.ActionSheetArguments>(dismiss, Page.ActionSheetSignalName, (sender, sheet) => sheet.SetResult(null));
+                photo.Command.Execute(null);
+                app.RunUntil(() => !vm.IsBusy);
+                MessagingCenter.Unsubscribe<Page, Xamarin.Forms.Internals.ActionSheetArguments>(dismiss, Page.ActionSheetSignalName);
+                Assert.DoesNotContain(app.Log, l => l.StartsWith("[pick photo]") || l.StartsWith("[capture photo]"));
                 foreach (var (source, line) in new[] { ("Camera", "[capture photo]"), ("Gallery", "[pick photo]") })
                 {
                     vm.Image = null;
@@ -126,7 +148,7 @@ namespace DrataVio.Tests
                 ((IButtonController)register).SendClicked();
 
                 Alert(app, AppResources.TxtRegisterSuccess);
-                app.LogIn("siti.aminah@example.com", "Siti12345");
+                app.LogIn("siti.aminah+galri@example.info", "Siti12345");
                 Assert.Equal("5", SessionHelper.CountryId);
             }
         }
@@ -154,6 +176,13 @@ namespace DrataVio.Tests
                 Click(page, AppResources.TxtRegister);
                 Alert(app, "email already registered");
                 Assert.Same(page, app.CurrentPage);
+
+                // With the server out of reach the form says why and stays.
+                int alerts = Alerts(app);
+                ServerGone();
+                Click(page, AppResources.TxtRegister);
+                app.RunUntil(() => Alerts(app) == alerts + 1 && !((RegisterViewModel)page.BindingContext).IsBusy);
+                Assert.Same(page, app.CurrentPage);
             }
         }
 
@@ -171,7 +200,7 @@ namespace DrataVio.Tests
                 Assert.True(email.IsBorderErrorVisible);
                 Assert.Equal("Email format is not valid", email.ErrorText);
 
-                email.Text = "nobody@example.com";
+                email.Text = "nobody@example.info";
                 Click(page, AppResources.TxtSubmit);
                 Alert(app, "email not found");
 
@@ -203,6 +232,14 @@ namespace DrataVio.Tests
                 Alert(app, AppResources.TxtOldPasswordDoesnt);
 
                 Entry(page, AppResources.TxtOldPassword).Text = "Member123";
+                string server = GlobalData.serviceURL;
+                int alerts = Alerts(app);
+                ServerGone();
+                Click(page, AppResources.TxtChangePassword);
+                app.RunUntil(() => Alerts(app) == alerts + 1);
+                Assert.Same(page, app.CurrentPage);
+
+                GlobalData.serviceURL = server;
                 Click(page, AppResources.TxtChangePassword);
                 Alert(app, AppResources.TxtPasswordUpdate);
                 app.RunUntil(() => app.CurrentPage == profile);

@@ -6,6 +6,7 @@ using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Threading;
+using System.Threading.Tasks;
 using Android.App;
 using Android.OS;
 using DrataVio.Helper;
@@ -141,13 +142,53 @@ namespace DrataVio.Tests
             Resources.AppResources.Culture = null;
         }
 
-        private static int FreePort()
+        /// <summary>A local port nothing listens on: a request there is refused at once.</summary>
+        public static int FreePort()
         {
             var listener = new TcpListener(IPAddress.Loopback, 0);
             listener.Start();
             int port = ((IPEndPoint)listener.LocalEndpoint).Port;
             listener.Stop();
             return port;
+        }
+    }
+
+    /// <summary>
+    /// A local address that takes one request and holds it two seconds without an answer, then
+    /// drops it. Accepted is when the request came in.
+    /// </summary>
+    public sealed class SilentServer : IDisposable
+    {
+        private readonly TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
+
+        public SilentServer()
+        {
+            listener.Start();
+            Address = "http://127.0.0.1:" + ((IPEndPoint)listener.LocalEndpoint).Port + "/";
+            Task.Run(async () =>
+            {
+                using (var client = await listener.AcceptTcpClientAsync())
+                {
+                    Accepted = DateTime.UtcNow;
+                    await Task.Delay(2000);
+                }
+            });
+        }
+
+        public string Address { get; }
+
+        public DateTime? Accepted { get; private set; }
+
+        /// <summary>Whether the main thread ran its queue again at once after the request came in.</summary>
+        public bool MainThreadFree(AppHost app)
+        {
+            app.RunUntil(() => Accepted != null);
+            return DateTime.UtcNow - Accepted < TimeSpan.FromSeconds(1);
+        }
+
+        public void Dispose()
+        {
+            listener.Stop();
         }
     }
 }

@@ -116,6 +116,14 @@ namespace DrataVio.Tests
                 // The page stays disabled while it loads.
                 app.RunUntil(() => ((LeadershipTwoViewModel)page.BindingContext).ListLeaderships != null && !((LeadershipTwoViewModel)page.BindingContext).IsBusy);
                 var attend = ButtonOf(page, AppResources.TxtWantToAttend);
+                // With the server out of reach the page says so and the member can try again.
+                string server = GlobalData.serviceURL;
+                GlobalData.serviceURL = "http://127.0.0.1:" + FreePort() + "/api/";
+                attend.Command.Execute(attend.CommandParameter);
+                app.RunUntil(() => app.Log.Contains("[alert]  | " + AppResources.TxtMeetingIssue + " | Ok -> Ok"));
+                Assert.Equal(AppResources.TxtWantToAttend, attend.Text);
+
+                GlobalData.serviceURL = server;
                 attend.Command.Execute(attend.CommandParameter);
                 app.RunUntil(() => attend.Text == AppResources.TxtAttended);
 
@@ -176,8 +184,12 @@ namespace DrataVio.Tests
             using (var app = new AppHost())
             {
                 LogIn(app);
-                app.CurrentPage.Navigation.PushAsync(new Event());
-                var page = app.WaitFor<Event>();
+                var page = new Event();
+                // The bound list changes on the main thread only.
+                var onMainThread = new List<bool>();
+                ((System.ComponentModel.INotifyPropertyChanged)page.BindingContext).PropertyChanged += (sender, e) => onMainThread.Add(Android.OS.Looper.MainLooper.IsCurrentThread);
+                app.CurrentPage.Navigation.PushAsync(page);
+                app.WaitFor<Event>();
                 var list = page.FindByName<ListView>("EventsView");
                 Func<string[]> titles = () => (list.ItemsSource as IEnumerable<EventModel>)?.Select(e => e.Title).ToArray();
                 app.RunUntil(() => titles()?.Length == 4);
@@ -185,6 +197,8 @@ namespace DrataVio.Tests
                 page.FindByName<Xamarin.Plugin.Calendar.Controls.Calendar>("EventCalendar").DayTappedCommand.Execute(DateTime.Today.AddDays(5));
                 app.RunUntil(() => titles().Length == 1);
                 Assert.Equal("Product Launch", titles()[0]);
+                Assert.NotEmpty(onMainThread);
+                Assert.All(onMainThread, Assert.True);
             }
         }
 

@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Net.Http;
 using System.Net.Http.Headers;
+using DrataVio.Helper;
 using DrataVio.Model;
 using DrataVio.Resources;
 using DrataVio.STEntities.Response;
@@ -192,9 +193,21 @@ namespace DrataVio.Tests
                 // Hanoi BOP's webinar is one Zoom does not know.
                 var page = OpenCountryMeetings(app, "Vietnam", "Hanoi BOP");
                 var details = OpenDetails(app, page, "Hanoi BOP");
+                Func<int> issues = () => app.Log.Count(l => l.StartsWith("[alert]  | " + AppResources.TxtMeetingIssue + " |"));
 
+                // Zoom slow to answer does not hold the screen while the registration waits.
+                using (var silent = new SilentServer())
+                {
+                    GlobalData.zoomServiceURL = silent.Address;
+                    AttendButton(details).Command.Execute(null);
+                    Assert.True(silent.MainThreadFree(app));
+                    app.RunUntil(() => !((ConventionSectionDetailsPageViewModel)details.BindingContext).IsBusy);
+                }
+
+                GlobalData.zoomServiceURL = app.BaseAddress + "/v2/";
+                int before = issues();
                 AttendButton(details).Command.Execute(null);
-                app.RunUntil(() => app.Log.Any(l => l.StartsWith("[alert]  | " + AppResources.TxtMeetingIssue + " |")));
+                app.RunUntil(() => issues() == before + 1);
                 Assert.Equal(AppResources.TxtAttended, AttendButton(details).Text);
             }
         }

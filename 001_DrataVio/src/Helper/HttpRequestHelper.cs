@@ -34,7 +34,7 @@ namespace DrataVio.Helper
             string jsonString = JsonConvert.SerializeObject(saleEntity);
 
             //httpclient to send the https request as await
-            string responseString = await new HttpClient().PostAsync(uri, new StringContent(jsonString, Encoding.UTF8, "application/json")).Result.Content.ReadAsStringAsync();
+            string responseString = await (await new HttpClient().PostAsync(uri, new StringContent(jsonString, Encoding.UTF8, "application/json"))).Content.ReadAsStringAsync();
 
             //converting response string to jasonsource value string
             string responJsonText = responseString;
@@ -54,7 +54,7 @@ namespace DrataVio.Helper
             {
                 DefaultRequestHeaders = { Authorization = new AuthenticationHeaderValue("bearer", token) }
             };
-            string responseString = await HttpClient.PostAsync(uri, new StringContent(jsonString, Encoding.UTF8, "application/json")).Result.Content.ReadAsStringAsync();
+            string responseString = await (await HttpClient.PostAsync(uri, new StringContent(jsonString, Encoding.UTF8, "application/json"))).Content.ReadAsStringAsync();
 
             //converting response string to jasonsource value string
             string responJsonText = responseString;
@@ -70,7 +70,7 @@ namespace DrataVio.Helper
             {
                 DefaultRequestHeaders = { Authorization = new AuthenticationHeaderValue("bearer", token) }
             };
-            string responseString = await HttpClient.GetAsync(uri).Result.Content.ReadAsStringAsync();
+            string responseString = await (await HttpClient.GetAsync(uri)).Content.ReadAsStringAsync();
 
             //converting response string to jasonsource value string
             string responJsonText = responseString;

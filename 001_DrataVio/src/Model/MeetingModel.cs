@@ -9,7 +9,6 @@ namespace DrataVio.Model
     {
         string _totalTime;
         public int id { get; set; }
-        [JsonProperty("meeting_date")]
         public string eventDate { get; set; }
         public string title { get; set; }
         public bool isPublic { get; set; }

@@ -129,7 +129,7 @@ namespace DrataVio.ViewModel
 
             catch (Exception ex)
             {
-                ex.ToString();
+                Device.BeginInvokeOnMainThread(async () => await Application.Current.MainPage.DisplayAlert("", ex.Message, "Ok"));
             }
             finally
             {

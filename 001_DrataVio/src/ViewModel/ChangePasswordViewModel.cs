@@ -29,27 +29,34 @@ namespace DrataVio.ViewModel
             // only the server judges it.
             if (NewPassword.Data == ConfirmPassword.Data && !string.IsNullOrEmpty(NewPassword.Data) && !string.IsNullOrEmpty(ConfirmPassword.Data))
             {
-                ChangePasswordRequest changePasswordRequest = new ChangePasswordRequest();
-                changePasswordRequest.Access_Token = SessionHelper.AccessToken;
-                changePasswordRequest.NewPassword = NewPassword.Data;
-                changePasswordRequest.OldPassword = Password.Data;
+                try
+                {
+                    ChangePasswordRequest changePasswordRequest = new ChangePasswordRequest();
+                    changePasswordRequest.Access_Token = SessionHelper.AccessToken;
+                    changePasswordRequest.NewPassword = NewPassword.Data;
+                    changePasswordRequest.OldPassword = Password.Data;
                 
-                var response = await HttpRequestHelper<ChangePasswordRequest>.POSTreq(ServiceTypes.password, changePasswordRequest);
+                    var response = await HttpRequestHelper<ChangePasswordRequest>.POSTreq(ServiceTypes.password, changePasswordRequest);
 
-                ChangePasswordResponse res = JsonConvert.DeserializeObject<ChangePasswordResponse>
-                    (response.ToString());
-                // Every non-success reply is reported as a wrong old password, whatever the
-                // server's actual reason.
-                if (res.Success == 1)
-                {
+                    ChangePasswordResponse res = JsonConvert.DeserializeObject<ChangePasswordResponse>
+                        (response.ToString());
+                    // Every non-success reply is reported as a wrong old password, whatever the
+                    // server's actual reason.
+                    if (res.Success == 1)
+                    {
 
-                    await App.Current.MainPage.DisplayAlert(AppResources.TxtSuccess, AppResources.TxtPasswordUpdate,"Ok");
-                    // The page is closed only after a confirmed update.
-                    await App.Current.MainPage.Navigation.PopAsync();
+                        await App.Current.MainPage.DisplayAlert(AppResources.TxtSuccess, AppResources.TxtPasswordUpdate,"Ok");
+                        // The page is closed only after a confirmed update.
+                        await App.Current.MainPage.Navigation.PopAsync();
+                    }
+                    else
+                    {
+                        await App.Current.MainPage.DisplayAlert("",AppResources.TxtOldPasswordDoesnt,"Ok");
+                    }
                 }
-                else
+                catch (Exception ex)
                 {
-                    await App.Current.MainPage.DisplayAlert("",AppResources.TxtOldPasswordDoesnt,"Ok");
+                    await App.Current.MainPage.DisplayAlert("", ex.Message, "Ok");
                 }
             }
             else

@@ -238,7 +238,7 @@ namespace DrataVio.ViewModel
 
             catch (Exception ex)
             {
-                ex.ToString();
+                Device.BeginInvokeOnMainThread(async () => await Application.Current.MainPage.DisplayAlert("", ex.Message, "Ok"));
             }
             finally
             {
@@ -453,9 +453,9 @@ namespace DrataVio.ViewModel
                 }
             }
 
-            catch (Exception ex)
+            catch (Exception)
             {
-                ex.ToString();
+                Device.BeginInvokeOnMainThread(async () => await Application.Current.MainPage.DisplayAlert("", AppResources.TxtMeetingIssue, "Ok"));
             }
             finally
             {

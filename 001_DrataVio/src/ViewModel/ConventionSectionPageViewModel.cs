@@ -99,14 +99,13 @@ namespace DrataVio.ViewModel
                 }
                 else
                 {
-           
-                    await App.Current.MainPage.DisplayAlert("", res.Message, "Ok");
+                    Device.BeginInvokeOnMainThread(async () => await App.Current.MainPage.DisplayAlert("", res.Message, "Ok"));
                 }
             }
 
             catch (Exception ex)
             {
-                ex.ToString();
+                Device.BeginInvokeOnMainThread(async () => await App.Current.MainPage.DisplayAlert("", ex.Message, "Ok"));
             }
             finally
             {
@@ -137,14 +136,13 @@ namespace DrataVio.ViewModel
                 }
                 else
                 {
-                   
-                    await App.Current.MainPage.DisplayAlert("", res.Message, "Ok");
+                    Device.BeginInvokeOnMainThread(async () => await App.Current.MainPage.DisplayAlert("", res.Message, "Ok"));
                 }
             }
 
             catch (Exception ex)
             {
-                ex.ToString();
+                Device.BeginInvokeOnMainThread(async () => await App.Current.MainPage.DisplayAlert("", ex.Message, "Ok"));
             }
             finally
             {

@@ -107,6 +107,7 @@ namespace DrataVio.ViewModel
             catch (Exception ex)
             {
                 System.Diagnostics.Debug.WriteLine("Error "+ex.Message);
+                Device.BeginInvokeOnMainThread(async () => await Application.Current.MainPage.DisplayAlert("", ex.Message, "Ok"));
             }
             finally
             {

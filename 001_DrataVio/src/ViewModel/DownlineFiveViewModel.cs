@@ -75,12 +75,9 @@ namespace DrataVio.ViewModel
         {
             User = user;
 
-            // Loading starts in the constructor without being awaited; the list stays null until
-            // the request succeeds.
-            Task.Run(async () =>
-            {
-                await GetDownLines();
-            });
+            // Started on the UI thread and not awaited: the constructor returns before the list is
+            // filled, and the list and IsBusy are set on the UI thread once the reply arrives.
+            _ = GetDownLines();
         }
         #endregion Constructor
 
@@ -97,8 +94,8 @@ namespace DrataVio.ViewModel
                 getFeeds.UpLine = User.id.ToString();
                 var result = JsonConvert.DeserializeObject<UpLineResponse>((await HttpRequestHelper<STEntities.Request.UpLineRequest>
                     .POSTreq(ServiceTypes.getUserByUpline, getFeeds)).ToString());
-                // Any Success other than 1 leaves the previous list in place; failures are only
-                // written to debug output.
+                // Any Success other than 1 leaves the previous list in place; failures are
+                // written to debug output and shown.
                 if (result.Success == 1)
                 {
                     ListUpLines = new ObservableCollection<UpLineUserDTO>(result.Users);
@@ -107,6 +104,7 @@ namespace DrataVio.ViewModel
             catch (Exception ex)
             {
                 System.Diagnostics.Debug.WriteLine("Error " + ex.Message);
+                await Application.Current.MainPage.DisplayAlert("", ex.Message, "Ok");
             }
             finally
             {

@@ -75,12 +75,9 @@ namespace DrataVio.ViewModel
         {
             User = user;
 
-            // Loading runs off the UI thread in the background, and the constructor returns before
-            // the list is filled.
-            Task.Run(async () =>
-            {
-                await GetDownLines();
-            });
+            // Started on the UI thread and not awaited: the constructor returns before the list is
+            // filled, and the list and IsBusy are set on the UI thread once the reply arrives.
+            _ = GetDownLines();
         }
         #endregion Constructor
 
@@ -97,7 +94,7 @@ namespace DrataVio.ViewModel
                 var result = JsonConvert.DeserializeObject<UpLineResponse>((await HttpRequestHelper<STEntities.Request.UpLineRequest>
                     .POSTreq(ServiceTypes.getUserByUpline, getFeeds)).ToString());
                 // The list is replaced only on Success == 1; errors leave it unchanged and are
-                // only logged.
+                // logged and shown.
                 if (result.Success == 1)
                 {
                     ListUpLines = new ObservableCollection<UpLineUserDTO>(result.Users);
@@ -106,6 +103,7 @@ namespace DrataVio.ViewModel
             catch (Exception ex)
             {
                 System.Diagnostics.Debug.WriteLine("Error " + ex.Message);
+                await Application.Current.MainPage.DisplayAlert("", ex.Message, "Ok");
             }
             finally
             {

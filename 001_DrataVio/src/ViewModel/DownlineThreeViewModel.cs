@@ -75,11 +75,9 @@ namespace DrataVio.ViewModel
         {
             User = user;
 
-            // Background load that is not awaited; IsBusy is set from the worker thread.
-            Task.Run(async () =>
-            {
-                await GetDownLines();
-            });
+            // Started on the UI thread and not awaited: the constructor returns before the list is
+            // filled, and the list and IsBusy are set on the UI thread once the reply arrives.
+            _ = GetDownLines();
         }
         #endregion Constructor
 
@@ -96,7 +94,7 @@ namespace DrataVio.ViewModel
                 var result = JsonConvert.DeserializeObject<UpLineResponse>((await HttpRequestHelper<STEntities.Request.UpLineRequest>
                     .POSTreq(ServiceTypes.getUserByUpline, getFeeds)).ToString());
                 // Only Success == 1 replaces the list, and a null Users array would throw inside
-                // the try and only be logged.
+                // the try, to be logged and shown.
                 if (result.Success == 1)
                 {
                     ListUpLines = new ObservableCollection<UpLineUserDTO>(result.Users);
@@ -105,6 +103,7 @@ namespace DrataVio.ViewModel
             catch (Exception ex)
             {
                 System.Diagnostics.Debug.WriteLine("Error " + ex.Message);
+                await Application.Current.MainPage.DisplayAlert("", ex.Message, "Ok");
             }
             finally
             {

@@ -40,11 +40,10 @@ namespace DrataVio.ViewModel
         // Default Constructor
         public EventViewModel()
         {
-            // The command is created before the background load starts, so it is ready once the
-            // page binds.
+            // The command is created before the load starts, so it is ready once the page binds.
             DayTappedCommand = new Xamarin.Forms.Command(EventSelected);
-            // Get Events
-            _ = Task.Run(async () => await GetEvents());
+            // Get Events: started on the UI thread, so the list is filled there after the reply.
+            _ = GetEvents();
         }
 
         /// <summary>
@@ -101,8 +100,8 @@ namespace DrataVio.ViewModel
             EventRequest eventReq = new EventRequest();
             eventReq.Access_Token = SessionHelper.AccessToken;
 
-            // This runs on a background thread from the constructor; any exception here is lost
-            // because the task is never awaited.
+            // Started from the constructor; any exception here is lost because the task is never
+            // awaited.
             var sampleModels = await HttpRequestHelper<EventRequest>.POSTreq(ServiceTypes.events, eventReq);
             EventResponse response = JsonConvert.DeserializeObject<EventResponse>(sampleModels.ToString());
 

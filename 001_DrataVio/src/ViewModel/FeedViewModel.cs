@@ -84,9 +84,9 @@ namespace DrataVio.ViewModel
                     ListFeeds = new ObservableCollection<StoriesDTO>(response.Feeds);
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
-                // ignored
+                Device.BeginInvokeOnMainThread(async () => await Application.Current.MainPage.DisplayAlert("", ex.Message, "Ok"));
             }
             finally
             {

@@ -81,9 +81,9 @@ namespace DrataVio.ViewModel
                                });
                            }
                        }
-                       catch (Exception)
+                       catch (Exception ex)
                        {
-                           // ignored
+                           await Application.Current.MainPage.DisplayAlert("", ex.Message, "OK");
                        }
                    }
 
@@ -102,7 +102,7 @@ namespace DrataVio.ViewModel
             // so an empty field keeps it.
             Email.NotValidMessageError = "Email is required";
             Email.IsNotValid = String.IsNullOrEmpty(Email.Data);
-            Regex email = new Regex(@"^\w+([\.-]?\w+)*@\w+([\.-]?\w+)*(\.\w{2,3})+$");
+            Regex email = new Regex(@"^\w+([\.+-]?\w+)*@\w+([\.-]?\w+)*(\.\w{2,})+$");
 
             if (!Email.IsNotValid)
             {
@@ -110,10 +110,11 @@ namespace DrataVio.ViewModel
                 Email.IsNotValid = !email.IsMatch(Email.Data);
             }
 
+            // The border turns red on failure and goes back to its plain colour on a later success.
+            BorderColor = "Default";
             if (Email.IsNotValid)
             {
                 IsNotValidCount++;
-                // The border turns red on failure but is never reset here on later success.
                 BorderColor = "Red";
             }
 

@@ -78,9 +78,9 @@ namespace DrataVio.ViewModel
                     Tools = new ObservableCollection<ToolDTO>(response.Tools);
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
-                //ignored
+                Device.BeginInvokeOnMainThread(async () => await Application.Current.MainPage.DisplayAlert("", ex.Message, "Ok"));
             }
             finally
             {

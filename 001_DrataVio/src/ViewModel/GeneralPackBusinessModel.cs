@@ -137,7 +137,7 @@ namespace DrataVio.ViewModel
         /// Every loader follows the same steps: build a request from the session token, category,
         /// subcategory and language, POST it, and replace its list only when the service reports
         /// Success == 1. Any other Success value, or any exception, leaves the previous list as it
-        /// was.
+        /// was; an exception's message is shown.
         /// </summary>
         async Task GetSharingLegendTools(string catID,string subCatID)
         {
@@ -155,8 +155,7 @@ namespace DrataVio.ViewModel
                 // The language is picked by substring, checked in order English, Chinese, Bahasa.
                 // A selection containing more than one of these words takes the first match, and
                 // anything else, including an unrecognised language, is sent as "English". A null
-                // _selectedLang throws here and is swallowed by the catch below, so no request is
-                // made.
+                // _selectedLang throws here and is caught below, so no request is made.
                 if (SessionHelper._selectedLang.Contains("English"))
                 {
                     toolByCategoryRequest.Language = "English";
@@ -178,8 +177,7 @@ namespace DrataVio.ViewModel
                 // tells the lists apart.
                 var result = await HttpRequestHelper<ToolByCategoryRequest>.POSTreq(ServiceTypes.toolsCatSubCatList, toolByCategoryRequest);
                 // The raw result is turned into a string and parsed as a ToolsResponse. Malformed
-                // JSON or a null result throws and is swallowed by the catch, leaving the list
-                // unchanged.
+                // JSON or a null result throws and is caught below, leaving the list unchanged.
                 ToolsResponse resp = Newtonsoft.Json.JsonConvert.DeserializeObject<ToolsResponse>(result.ToString());
 
                 if (resp.Success==1)
@@ -191,12 +189,13 @@ namespace DrataVio.ViewModel
                 }
             }
             catch (Exception ex)
-            {          
+            {
+                Device.BeginInvokeOnMainThread(async () => await Application.Current.MainPage.DisplayAlert("", ex.Message, "Ok"));
             }
             finally
             {
-                // IsBusy is cleared on success, on a non-success reply and on a swallowed
-                // exception alike.
+                // IsBusy is cleared on success, on a non-success reply and on a caught exception
+                // alike.
                 IsBusy = false;
             }
         }
@@ -241,6 +240,7 @@ namespace DrataVio.ViewModel
             }
             catch (Exception ex)
             {
+                Device.BeginInvokeOnMainThread(async () => await Application.Current.MainPage.DisplayAlert("", ex.Message, "Ok"));
             }
             finally
             {
@@ -285,6 +285,7 @@ namespace DrataVio.ViewModel
             }
             catch (Exception ex)
             {
+                Device.BeginInvokeOnMainThread(async () => await Application.Current.MainPage.DisplayAlert("", ex.Message, "Ok"));
             }
             finally
             {
@@ -333,6 +334,7 @@ namespace DrataVio.ViewModel
             }
             catch (Exception ex)
             {
+                Device.BeginInvokeOnMainThread(async () => await Application.Current.MainPage.DisplayAlert("", ex.Message, "Ok"));
             }
             finally
             {
@@ -377,6 +379,7 @@ namespace DrataVio.ViewModel
             }
             catch (Exception ex)
             {
+                Device.BeginInvokeOnMainThread(async () => await Application.Current.MainPage.DisplayAlert("", ex.Message, "Ok"));
             }
             finally
             {
@@ -425,6 +428,7 @@ namespace DrataVio.ViewModel
             }
             catch (Exception ex)
             {
+                Device.BeginInvokeOnMainThread(async () => await Application.Current.MainPage.DisplayAlert("", ex.Message, "Ok"));
             }
             finally
             {
@@ -475,6 +479,7 @@ namespace DrataVio.ViewModel
             }
             catch (Exception ex)
             {
+                Device.BeginInvokeOnMainThread(async () => await Application.Current.MainPage.DisplayAlert("", ex.Message, "Ok"));
             }
             finally
             {
@@ -523,6 +528,7 @@ namespace DrataVio.ViewModel
             }
             catch (Exception ex)
             {
+                Device.BeginInvokeOnMainThread(async () => await Application.Current.MainPage.DisplayAlert("", ex.Message, "Ok"));
             }
             finally
             {

@@ -123,80 +123,87 @@ namespace DrataVio.ViewModel
 
                     if (!string.IsNullOrEmpty(webinarID))
                     {
-                        EventAttendeeRequest eventReq = new EventAttendeeRequest();
-                        eventReq.Access_Token = SessionHelper.AccessToken;
-
-                        if (Leadershiptype == "MVP2")
-                            eventReq.ID = "999999";
-                        else if (Leadershiptype == "MVP1")
-                            eventReq.ID = "999998";
-
-                        var responseEvent = await HttpRequestHelper<EventAttendeeRequest>.POSTreq(ServiceTypes.saveMeetingAttendee, eventReq);
-                        EventAttendeeResponse responseEventData = JsonConvert.DeserializeObject<EventAttendeeResponse>(responseEvent.ToString());
-                        if (responseEventData.Success == 1)
+                        try
                         {
-                            ProfileRequest request = new ProfileRequest();
-                            request.Access_Token = SessionHelper.AccessToken;
-                            if (SessionHelper.SelectedLanguage.Contains("English"))
-                            {
-                                request.Language = "english";
-                            }
-                            else if (SessionHelper.SelectedLanguage.Contains("Chinese"))
-                            {
-                                request.Language = "chinese";
-                            }
-                            else if (SessionHelper.SelectedLanguage.Contains("Bahasa"))
-                            {
-                                request.Language = "bahasa";
-                            }
-                            else
-                            {
-                                request.Language = "english";
-                            }
-                            var profilerequest = await HttpRequestHelper<ProfileRequest>.POSTreq(ServiceTypes.getProfile, request);
-                            ProfileResponse profileReqData = JsonConvert.DeserializeObject<ProfileResponse>(profilerequest.ToString());
-                            if (profileReqData.Success == 1)
-                            {
-                                UserDTO user = profileReqData.User;
+                            EventAttendeeRequest eventReq = new EventAttendeeRequest();
+                            eventReq.Access_Token = SessionHelper.AccessToken;
 
-                                ZoomRegistrantRequest registrantRequest = new ZoomRegistrantRequest();
-                                registrantRequest.Address = user.address;
-                                registrantRequest.City = "Kualalumpur";
-                                registrantRequest.Comments = "";
-                                registrantRequest.Country = "Malaysia";
-                                registrantRequest.CustomQuestions = new List<CustomQuestion>();
-                                registrantRequest.Email = user.email;
-                                registrantRequest.FirstName = user.first_name;
-                                registrantRequest.LastName = user.last_name;
-                                registrantRequest.Industry = "";
-                                registrantRequest.JobTitle = "";
-                                registrantRequest.NoOfEmployees = 1;
-                                registrantRequest.Org = "";
-                                registrantRequest.Phone = 0;
-                                registrantRequest.PurchasingTimeFrame = "";
-                                registrantRequest.RoleInPurchaseProcess = "";
-                                registrantRequest.State = "Kualalumpur";
-                                registrantRequest.Zip = 123456;
+                            if (Leadershiptype == "MVP2")
+                                eventReq.ID = "999999";
+                            else if (Leadershiptype == "MVP1")
+                                eventReq.ID = "999998";
 
-                                var webRequestZoom = await HttpRequestHelper<ZoomRegistrantRequest>.POSTBearerReq("webinars/" + webinarID + "/registrants", registrantRequest, ZoomToken());
-
-                                ZoomRegistrantResponse zoomRes = JsonConvert.DeserializeObject<ZoomRegistrantResponse>(webRequestZoom.ToString());
-
-                                if (!string.IsNullOrEmpty(zoomRes.Topic))
+                            var responseEvent = await HttpRequestHelper<EventAttendeeRequest>.POSTreq(ServiceTypes.saveMeetingAttendee, eventReq);
+                            EventAttendeeResponse responseEventData = JsonConvert.DeserializeObject<EventAttendeeResponse>(responseEvent.ToString());
+                            if (responseEventData.Success == 1)
+                            {
+                                ProfileRequest request = new ProfileRequest();
+                                request.Access_Token = SessionHelper.AccessToken;
+                                if (SessionHelper.SelectedLanguage.Contains("English"))
                                 {
-                                    Webinar_id_Visible = true;
+                                    request.Language = "english";
+                                }
+                                else if (SessionHelper.SelectedLanguage.Contains("Chinese"))
+                                {
+                                    request.Language = "chinese";
+                                }
+                                else if (SessionHelper.SelectedLanguage.Contains("Bahasa"))
+                                {
+                                    request.Language = "bahasa";
                                 }
                                 else
                                 {
-                                    Device.BeginInvokeOnMainThread(async () =>
-                                    {
-                                        await Xamarin.Forms.Application.Current.MainPage.DisplayAlert("", AppResources.TxtMeetingIssue, "Ok");
+                                    request.Language = "english";
+                                }
+                                var profilerequest = await HttpRequestHelper<ProfileRequest>.POSTreq(ServiceTypes.getProfile, request);
+                                ProfileResponse profileReqData = JsonConvert.DeserializeObject<ProfileResponse>(profilerequest.ToString());
+                                if (profileReqData.Success == 1)
+                                {
+                                    UserDTO user = profileReqData.User;
 
-                                    });
+                                    ZoomRegistrantRequest registrantRequest = new ZoomRegistrantRequest();
+                                    registrantRequest.Address = user.address;
+                                    registrantRequest.City = "Kualalumpur";
+                                    registrantRequest.Comments = "";
+                                    registrantRequest.Country = "Malaysia";
+                                    registrantRequest.CustomQuestions = new List<CustomQuestion>();
+                                    registrantRequest.Email = user.email;
+                                    registrantRequest.FirstName = user.first_name;
+                                    registrantRequest.LastName = user.last_name;
+                                    registrantRequest.Industry = "";
+                                    registrantRequest.JobTitle = "";
+                                    registrantRequest.NoOfEmployees = 1;
+                                    registrantRequest.Org = "";
+                                    registrantRequest.Phone = 0;
+                                    registrantRequest.PurchasingTimeFrame = "";
+                                    registrantRequest.RoleInPurchaseProcess = "";
+                                    registrantRequest.State = "Kualalumpur";
+                                    registrantRequest.Zip = 123456;
+
+                                    var webRequestZoom = await HttpRequestHelper<ZoomRegistrantRequest>.POSTBearerReq("webinars/" + webinarID + "/registrants", registrantRequest, ZoomToken());
+
+                                    ZoomRegistrantResponse zoomRes = JsonConvert.DeserializeObject<ZoomRegistrantResponse>(webRequestZoom.ToString());
+
+                                    if (!string.IsNullOrEmpty(zoomRes.Topic))
+                                    {
+                                        Webinar_id_Visible = true;
+                                    }
+                                    else
+                                    {
+                                        Device.BeginInvokeOnMainThread(async () =>
+                                        {
+                                            await Xamarin.Forms.Application.Current.MainPage.DisplayAlert("", AppResources.TxtMeetingIssue, "Ok");
+
+                                        });
+                                    }
                                 }
                             }
-                        }
 
+                        }
+                        catch (Exception)
+                        {
+                            await Xamarin.Forms.Application.Current.MainPage.DisplayAlert("", AppResources.TxtMeetingIssue, "Ok");
+                        }
                     }
                 });
             }
@@ -318,9 +325,9 @@ namespace DrataVio.ViewModel
                     });
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
-
+                Device.BeginInvokeOnMainThread(async () => await Xamarin.Forms.Application.Current.MainPage.DisplayAlert("", ex.Message, "Ok"));
             }
             finally
             {

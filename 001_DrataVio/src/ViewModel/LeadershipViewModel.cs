@@ -137,61 +137,68 @@ namespace DrataVio.ViewModel
 
                     if (!string.IsNullOrEmpty(webinarID))
                     {
-                        ProfileRequest request = new ProfileRequest();
-                        if (SessionHelper.SelectedLanguage.Contains("English"))
+                        try
                         {
-                            request.Language = "english";
-                        }
-                        else if (SessionHelper.SelectedLanguage.Contains("Chinese"))
-                        {
-                            request.Language = "chinese";
-                        }
-                        else if (SessionHelper.SelectedLanguage.Contains("Bahasa"))
-                        {
-                            request.Language = "bahasa";
-                        }
-                        else
-                        {
-                            request.Language = "english";
-                        }
-                        request.Access_Token = SessionHelper.AccessToken;
-
-                        var responseProDetails = await HttpRequestHelper<ProfileRequest>.POSTreq(ServiceTypes.getProfile, request);
-                        ProfileResponse profileResData = JsonConvert.DeserializeObject<ProfileResponse>(responseProDetails.ToString());
-                        if (profileResData.Success == 1)
-                        {
-                            UserDTO user = profileResData.User;
-
-                            ZoomRegistrantRequest registrantRequest = new ZoomRegistrantRequest();
-                            registrantRequest.Address = user.address;
-                            registrantRequest.City = "Kualalumpur";
-                            registrantRequest.Comments = "";
-                            registrantRequest.Country = "Malaysia";
-                            registrantRequest.CustomQuestions = new List<CustomQuestion>();
-                            registrantRequest.Email = user.email;
-                            registrantRequest.FirstName = user.first_name;
-                            registrantRequest.LastName = user.last_name;
-                            registrantRequest.Industry = "";
-                            registrantRequest.JobTitle = "";
-                            registrantRequest.NoOfEmployees = 1;
-                            registrantRequest.Org = "";
-                            registrantRequest.Phone = 0;
-                            registrantRequest.PurchasingTimeFrame = "";
-                            registrantRequest.RoleInPurchaseProcess = "";
-                            registrantRequest.State = "Kualalumpur";
-                            registrantRequest.Zip = 123456;
-
-                            var webRequestZoom = await HttpRequestHelper<ZoomRegistrantRequest>.POSTBearerReq("webinars/" + webinarID + "/registrants", registrantRequest, ZoomToken());
-
-                            ZoomRegistrantResponse zoomRes = JsonConvert.DeserializeObject<ZoomRegistrantResponse>(webRequestZoom.ToString());
-
-                            if (!string.IsNullOrEmpty(zoomRes.Topic))
+                            ProfileRequest request = new ProfileRequest();
+                            if (SessionHelper.SelectedLanguage.Contains("English"))
                             {
-                                Webinar_id_Visible = true;
+                                request.Language = "english";
+                            }
+                            else if (SessionHelper.SelectedLanguage.Contains("Chinese"))
+                            {
+                                request.Language = "chinese";
+                            }
+                            else if (SessionHelper.SelectedLanguage.Contains("Bahasa"))
+                            {
+                                request.Language = "bahasa";
+                            }
+                            else
+                            {
+                                request.Language = "english";
+                            }
+                            request.Access_Token = SessionHelper.AccessToken;
+
+                            var responseProDetails = await HttpRequestHelper<ProfileRequest>.POSTreq(ServiceTypes.getProfile, request);
+                            ProfileResponse profileResData = JsonConvert.DeserializeObject<ProfileResponse>(responseProDetails.ToString());
+                            if (profileResData.Success == 1)
+                            {
+                                UserDTO user = profileResData.User;
+
+                                ZoomRegistrantRequest registrantRequest = new ZoomRegistrantRequest();
+                                registrantRequest.Address = user.address;
+                                registrantRequest.City = "Kualalumpur";
+                                registrantRequest.Comments = "";
+                                registrantRequest.Country = "Malaysia";
+                                registrantRequest.CustomQuestions = new List<CustomQuestion>();
+                                registrantRequest.Email = user.email;
+                                registrantRequest.FirstName = user.first_name;
+                                registrantRequest.LastName = user.last_name;
+                                registrantRequest.Industry = "";
+                                registrantRequest.JobTitle = "";
+                                registrantRequest.NoOfEmployees = 1;
+                                registrantRequest.Org = "";
+                                registrantRequest.Phone = 0;
+                                registrantRequest.PurchasingTimeFrame = "";
+                                registrantRequest.RoleInPurchaseProcess = "";
+                                registrantRequest.State = "Kualalumpur";
+                                registrantRequest.Zip = 123456;
+
+                                var webRequestZoom = await HttpRequestHelper<ZoomRegistrantRequest>.POSTBearerReq("webinars/" + webinarID + "/registrants", registrantRequest, ZoomToken());
+
+                                ZoomRegistrantResponse zoomRes = JsonConvert.DeserializeObject<ZoomRegistrantResponse>(webRequestZoom.ToString());
+
+                                if (!string.IsNullOrEmpty(zoomRes.Topic))
+                                {
+                                    Webinar_id_Visible = true;
+                                }
+
                             }
 
                         }
-
+                        catch (Exception)
+                        {
+                            await Xamarin.Forms.Application.Current.MainPage.DisplayAlert("", AppResources.TxtMeetingIssue, "Ok");
+                        }
                     }
                 });
             }
@@ -274,9 +281,9 @@ namespace DrataVio.ViewModel
                     });
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
-
+                Device.BeginInvokeOnMainThread(async () => await Xamarin.Forms.Application.Current.MainPage.DisplayAlert("", ex.Message, "Ok"));
             }
             finally
             {

@@ -139,9 +139,10 @@ namespace DrataVio.ViewModel
             Email.NotValidMessageError = "Email is required";
             Email.IsNotValid = (string.IsNullOrEmpty(Email.Data)) ? true : false;
 
-            // Allows word characters with single dots or hyphens between them, and requires the
-            // address to end in one or more groups of a dot and two or three word characters.
-            Regex regex = new Regex(@"^\w+([\.-]?\w+)*@\w+([\.-]?\w+)*(\.\w{2,3})+$");
+            // Allows word characters with single dots, hyphens or (before the @) plus signs between
+            // them, and requires the address to end in one or more groups of a dot and two or more
+            // word characters.
+            Regex regex = new Regex(@"^\w+([\.+-]?\w+)*@\w+([\.-]?\w+)*(\.\w{2,})+$");
 
             // The format is checked only when the address is present, so an empty address keeps
             // the "required" message.
@@ -151,6 +152,7 @@ namespace DrataVio.ViewModel
                 Email.IsNotValid = (!regex.IsMatch(Email.Data)) ? true : false;
             }
 
+            BorderColor = "Default";
             if (Email.IsNotValid)
             {
                 err++;
@@ -227,8 +229,9 @@ namespace DrataVio.ViewModel
                     }
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                await Application.Current.MainPage.DisplayAlert("", ex.Message, "Ok");
             }
             finally
             {

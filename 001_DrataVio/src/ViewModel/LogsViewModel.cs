@@ -81,8 +81,9 @@ namespace DrataVio.ViewModel
                     });
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                Device.BeginInvokeOnMainThread(async () => await Application.Current.MainPage.DisplayAlert("", ex.Message, "Ok"));
             }
             finally 
             {

@@ -15,6 +15,7 @@ using Newtonsoft.Json;
 using System.Windows.Input;
 using DrataVio.View;
 using System.Windows;
+using System.Threading;
 using System.Threading.Tasks;
 using System.Globalization;
 
@@ -29,6 +30,9 @@ namespace DrataVio.ViewModel
     public class MeetingViewModel : MeetingModel
     {
         private PrivacySource _selectedStatus;
+        // GetMeetings and GetAllMeetings take turns, in the order they were started, so one load's
+        // marker clear never falls between another's adds and the last one started is shown.
+        private readonly SemaphoreSlim loading = new SemaphoreSlim(1, 1);
 
         #region Calendar
         public EventCollection Events { get; set; }
@@ -237,13 +241,6 @@ namespace DrataVio.ViewModel
             SelectedImage = "https://images.example/public/images/globe.png";
             DayTappedCommand = new Command<object>(async(data) => { await MeetingSelected(data, false); });
 
-            // These three loads run at the same time and in no set order. Each one sets IsBusy and
-            // then clears it in finally, so IsBusy can turn false while another load is still
-            // running.
-            Task.Run(async () => { await GetMeetings(); });
-            Task.Run(async () => { await GetAllMeetings(SessionHelper.CountryId); });
-            Task.Run(async () => { await GetCountries(); });
-
             Events = new EventCollection();
 
             PrivacyList = new ObservableCollection<PrivacySource>();
@@ -269,6 +266,12 @@ namespace DrataVio.ViewModel
                 Name = AppResources.TxtSingapore
             };
 
+            // These three loads start once Events and both filters are set, since they read them.
+            // Each one sets IsBusy and then clears it in finally, so IsBusy can turn false while
+            // another load is still running.
+            Task.Run(async () => { await GetMeetings(); });
+            Task.Run(async () => { await GetAllMeetings(SessionHelper.CountryId); });
+            Task.Run(async () => { await GetCountries(); });
         }
         /// <summary>
         /// This loads the country list and then selects the session's country, which in turn
@@ -286,7 +289,7 @@ namespace DrataVio.ViewModel
                 {
                     ListCountries = new ObservableCollection<CountryDTO>(_response.Countries);
                     // This picks the country whose id matches the session CountryId. A non-numeric
-                    // id throws, and the catch below absorbs it.
+                    // id throws, and the catch below shows its message.
                     SelectedCountry = ListCountries.Where(x => x.id == Convert.ToInt32(SessionHelper.CountryId)).FirstOrDefault();
                 }
                 else
@@ -295,9 +298,9 @@ namespace DrataVio.ViewModel
                     Device.BeginInvokeOnMainThread(async() => { await App.Current.MainPage.DisplayAlert("", AppResources.TxtNoRecords, "Ok"); });
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
-                
+                Device.BeginInvokeOnMainThread(async () => await App.Current.MainPage.DisplayAlert("", ex.Message, "Ok"));
             }
             finally
             {
@@ -390,27 +393,27 @@ namespace DrataVio.ViewModel
                             WebinarID = dc.Webinar_ID,
                             MeetingTypeColor = !string.IsNullOrEmpty(dc.Type) ? dc.Type.Contains("Business") ? "Blue" : "Green" : ""
                         }).OrderBy(x => x.sortDateTime).ToList();
-                        // A fresh collection is assigned first, which raises change notification.
-                        // The items are then added one at a time through the observable
-                        // collection.
-                        ListMeetings = new ObservableCollection<MeetingModel>();
+                        // Filled before it is shown, as in GetMeetings, so a load that overlaps
+                        // cannot add into this list.
+                        var meetings = new ObservableCollection<MeetingModel>();
 
                         foreach (var item in list)
                         {
                             // The date goes through one more parse and format so the text is
                             // always "dd MMMM yyyy", for example "05 March 2024".
                             item.EventDate = Convert.ToDateTime(item.EventDate).ToString("dd MMMM yyyy");
-                            ListMeetings.Add(item);
+                            meetings.Add(item);
                         }
+                        ListMeetings = meetings;
                     }
                     else
                     {
                         ListMeetings = new ObservableCollection<MeetingModel>();
                     }
                 }
-                catch (Exception)
+                catch (Exception ex)
                 {
-                   
+                    Device.BeginInvokeOnMainThread(async () => await App.Current.MainPage.DisplayAlert("", ex.Message, "Ok"));
                 }
                 finally
                 {
@@ -420,11 +423,12 @@ namespace DrataVio.ViewModel
         }
         /// <summary>
         /// This loads the meetings for the current country, access type and language. It refills
-        /// both ListMeetings and the calendar markers. Any exception is swallowed, so after a
-        /// failure the earlier data stays on screen.
+        /// both ListMeetings and the calendar markers. After a failure its message is shown and
+        /// the earlier data stays on screen.
         /// </summary>
         async Task GetMeetings()
         {
+            await loading.WaitAsync();
             try
             {
                 IsBusy = true;
@@ -552,13 +556,14 @@ namespace DrataVio.ViewModel
                     ListMeetings = new ObservableCollection<MeetingModel>();
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
-               
+                Device.BeginInvokeOnMainThread(async () => await App.Current.MainPage.DisplayAlert("", ex.Message, "Ok"));
             }
             finally
             {
                 IsBusy = false;
+                loading.Release();
             }
         }
         /// <summary>
@@ -567,6 +572,7 @@ namespace DrataVio.ViewModel
         /// </summary>
         async Task GetAllMeetings(string countryID)
         {
+            await loading.WaitAsync();
             try
             {
                 IsBusy = true;
@@ -668,13 +674,14 @@ namespace DrataVio.ViewModel
                 }
             
             }
-            catch (Exception)
+            catch (Exception ex)
             {
-                
+                Device.BeginInvokeOnMainThread(async () => await App.Current.MainPage.DisplayAlert("", ex.Message, "Ok"));
             }
             finally
             {
                 IsBusy = false;
+                loading.Release();
             }
         }
         /// <summary>

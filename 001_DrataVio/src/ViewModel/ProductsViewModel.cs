@@ -135,8 +135,9 @@ namespace DrataVio.ViewModel
                     Tools = new ObservableCollection<ToolDTO>(obj.Tools);
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                Device.BeginInvokeOnMainThread(async () => await Application.Current.MainPage.DisplayAlert("", ex.Message, "Ok"));
             }
             finally
             {

@@ -174,9 +174,11 @@ namespace DrataVio.ViewModel
             }
             catch (Exception ex)
             {
-                // This alert may run off the main thread, since GetProfile is started through
-                // Task.Run.
-                await Application.Current.MainPage.DisplayAlert("", ex.Message, "Ok");
+                // GetProfile is started through Task.Run, so the alert is posted to the main thread.
+                Device.BeginInvokeOnMainThread(async () =>
+                {
+                    await Application.Current.MainPage.DisplayAlert("", ex.Message, "Ok");
+                });
             }
             finally
             {

@@ -340,9 +340,9 @@ namespace DrataVio.ViewModel
                     ListCountries = new ObservableCollection<CountryDTO>(responseResult.Countries);
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
-                return;
+                Device.BeginInvokeOnMainThread(async () => await Application.Current.MainPage.DisplayAlert("", ex.Message, "Ok"));
             }
             finally
             {
@@ -379,7 +379,7 @@ namespace DrataVio.ViewModel
 
             Email.NotValidMessageError = "Email is required";
             Email.IsNotValid = string.IsNullOrEmpty(Email.Data);
-            Regex email = new Regex(@"^\w+([\.-]?\w+)*@\w+([\.-]?\w+)*(\.\w{2,3})+$");
+            Regex email = new Regex(@"^\w+([\.+-]?\w+)*@\w+([\.-]?\w+)*(\.\w{2,})+$");
             if (!Email.IsNotValid)
             {
                 Email.NotValidMessageError = "Email format is not valid";
@@ -395,8 +395,10 @@ namespace DrataVio.ViewModel
 
             LastName.NotValidMessageError = "LastName of user is required";
             LastName.IsNotValid = string.IsNullOrEmpty(LastName.Data);
-            // BorderColor and CountryErrorColor are only ever set to "Red" here, never back, so
-            // once the form shows an error they stay red even after it is fixed.
+            // BorderColor and CountryErrorColor go back to their plain colours first, so a field
+            // that has been fixed no longer shows red.
+            BorderColor = "Default";
+            CountryErrorColor = "LightGray";
             if (LastName.IsNotValid)
             {
                 ErrorCount++;
@@ -497,11 +499,10 @@ namespace DrataVio.ViewModel
             catch (Exception ex)
             {
                 // userLoginResponse is still null when the failure happens before the register
-                // POST returns (validation, request building, the network call), so the ToString
-                // call itself throws from inside this catch. When it is set, the server body must
-                // be a JSON object with a "message" key for the alert to show anything.
-                var result = JsonConvert.DeserializeObject<Newtonsoft.Json.Linq.JObject>(userLoginResponse.ToString() ?? ex.Message).GetValue("message");
-                await Application.Current.MainPage.DisplayAlert("", result.ToString(), "Ok");
+                // POST returns (validation, request building, the network call); the exception's
+                // own message is shown then, and also when the server body has no "message".
+                var result = userLoginResponse == null ? null : JsonConvert.DeserializeObject<Newtonsoft.Json.Linq.JObject>(userLoginResponse.ToString()).GetValue("message");
+                await Application.Current.MainPage.DisplayAlert("", result?.ToString() ?? ex.Message, "Ok");
                 return;
             }
             finally
@@ -523,9 +524,8 @@ namespace DrataVio.ViewModel
         }
 
         /// <summary>
-        /// Each time the getter is read it builds a new Command. If the action sheet is dismissed
-        /// without a choice, action may be null and Equals would throw; IsBusy is then never reset,
-        /// because this lambda has no try/finally.
+        /// Each time the getter is read it builds a new Command. An action sheet dismissed without
+        /// a choice gives a null action, which matches neither source.
         /// </summary>
         public ICommand ImageCommand
         {
@@ -535,11 +535,11 @@ namespace DrataVio.ViewModel
                 {
                     IsBusy = true;
                     string action = await Application.Current.MainPage.DisplayActionSheet("Profile Photo", "Cancel", null, new[] { "Gallery", "Camera" });
-                    if (action.Equals("Camera", StringComparison.OrdinalIgnoreCase))
+                    if (string.Equals(action, "Camera", StringComparison.OrdinalIgnoreCase))
                     {
                         await TakePhotoAsync();
                     }
-                    else if (action.Equals("Gallery", StringComparison.OrdinalIgnoreCase))
+                    else if (string.Equals(action, "Gallery", StringComparison.OrdinalIgnoreCase))
                     {
                         await PickPhotoAsync();
                     }
@@ -560,14 +560,21 @@ namespace DrataVio.ViewModel
         }
 
         /// <summary>
-        /// PickPhotoAsync has no try/catch, unlike TakePhotoAsync, so a denied permission or a
-        /// picker error propagates into ImageCommand.
+        /// Like TakePhotoAsync, a denied permission or a picker error is caught here and does not
+        /// reach ImageCommand.
         /// </summary>
         async Task PickPhotoAsync()
         {
-            var photo = await MediaPicker.PickPhotoAsync(new MediaPickerOptions { Title = "Select Image" });
-            await LoadPhotoAsync(photo);
-            Console.WriteLine($"PickPhotoAsync COMPLETED: {PhotoPath}");
+            try
+            {
+                var photo = await MediaPicker.PickPhotoAsync(new MediaPickerOptions { Title = "Select Image" });
+                await LoadPhotoAsync(photo);
+                Console.WriteLine($"PickPhotoAsync COMPLETED: {PhotoPath}");
+            }
+            catch (Exception ex)
+            {
+                Console.WriteLine($"PickPhotoAsync THREW: {ex.Message}");
+            }
         }
         public string PhotoPath { get; private set; }
         async Task TakePhotoAsync()
@@ -598,14 +605,12 @@ namespace DrataVio.ViewModel
             // save the file into local storage
             var newFile = Path.Combine(FileSystem.CacheDirectory, photo.FileName);
             using (var stream = await photo.OpenReadAsync())
-            using (var newStream = File.OpenWrite(newFile))
+            using (var newStream = File.Create(newFile))
                 await stream.CopyToAsync(newStream);
 
             // The photo is opened a second time because the first stream was used up by the copy.
-            // This stream is never disposed, and the whole image is held in memory to build the
-            // Base64 string.
-            var imgStream = await photo.OpenReadAsync();
-
+            // The whole image is held in memory to build the Base64 string.
+            using (var imgStream = await photo.OpenReadAsync())
             using (var memoryStream = new MemoryStream())
             {
                 imgStream.CopyTo(memoryStream);

@@ -159,10 +159,9 @@ namespace DrataVio.ViewModel
 
         public ToolsPageViewModel()
         {
-            // Both loads start in parallel and share IsBusy, so whichever finishes first clears
-            // the busy flag while the other may still be running.
-            Task.Run(async () => await GetTools());
-            Task.Run(async () => await GetCategories());
+            // Both loads share IsBusy, so they run one after the other: neither clears the busy
+            // flag while the other is still running.
+            Task.Run(async () => { await GetTools(); await GetCategories(); });
         }
 
         async Task GetCategories()
@@ -192,8 +191,8 @@ namespace DrataVio.ViewModel
             }                    
 
             var response = await HttpRequestHelper<CategoryRequest>.POSTreq(ServiceTypes.toolsCategoryList, request);
-                // A null response or a failed parse lands in the empty catch, leaving the
-                // categories unset without any message.
+                // A null response or a failed parse lands in the catch, which shows its message
+                // and leaves the categories unset.
                 ToolCategorySubCategoryResponse toolResponse = JsonConvert.DeserializeObject<ToolCategorySubCategoryResponse>(response.ToString());
                 if (toolResponse.Success == 1)
                 {
@@ -206,9 +205,9 @@ namespace DrataVio.ViewModel
                     Device.BeginInvokeOnMainThread(async () => { await Xamarin.Forms.Application.Current.MainPage.DisplayAlert("", toolResponse.Message, "Ok"); });
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
-
+                Device.BeginInvokeOnMainThread(async () => { await Xamarin.Forms.Application.Current.MainPage.DisplayAlert("", ex.Message, "Ok"); });
             }
             finally
             {
@@ -254,9 +253,9 @@ namespace DrataVio.ViewModel
                     Device.BeginInvokeOnMainThread(async () => { await Xamarin.Forms.Application.Current.MainPage.DisplayAlert("", toolResponse.Message, "Ok"); });
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
-
+                Device.BeginInvokeOnMainThread(async () => { await Xamarin.Forms.Application.Current.MainPage.DisplayAlert("", ex.Message, "Ok"); });
             }
             finally
             {
