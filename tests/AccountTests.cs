@@ -26,9 +26,6 @@ namespace DrataVio.Tests
 
         static int Alerts(AppHost app) => app.Log.Count(l => l.StartsWith("[alert]"));
 
-        /// <summary>Points the app's requests at a local port nothing listens on, as when the network is down.</summary>
-        static void ServerGone() => GlobalData.serviceURL = "http://127.0.0.1:" + FreePort() + "/api/";
-
         /// <summary>Runs until an alert with this message has been shown.</summary>
         static void Alert(AppHost app, string message) => app.RunUntil(() => app.Log.Any(l => l.StartsWith("[alert]") && l.Contains(" | " + message + " | ")));
 

@@ -142,8 +142,13 @@ namespace DrataVio.Tests
             Resources.AppResources.Culture = null;
         }
 
-        /// <summary>A local port nothing listens on: a request there is refused at once.</summary>
-        public static int FreePort()
+        /// <summary>Points the app's requests at a local port nothing listens on, as when the network is down.</summary>
+        public static void ServerGone()
+        {
+            GlobalData.serviceURL = "http://127.0.0.1:" + FreePort() + "/api/";
+        }
+
+        private static int FreePort()
         {
             var listener = new TcpListener(IPAddress.Loopback, 0);
             listener.Start();

@@ -118,7 +118,7 @@ namespace DrataVio.Tests
                 var attend = ButtonOf(page, AppResources.TxtWantToAttend);
                 // With the server out of reach the page says so and the member can try again.
                 string server = GlobalData.serviceURL;
-                GlobalData.serviceURL = "http://127.0.0.1:" + FreePort() + "/api/";
+                ServerGone();
                 attend.Command.Execute(attend.CommandParameter);
                 app.RunUntil(() => app.Log.Contains("[alert]  | " + AppResources.TxtMeetingIssue + " | Ok -> Ok"));
                 Assert.Equal(AppResources.TxtWantToAttend, attend.Text);

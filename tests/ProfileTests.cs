@@ -56,7 +56,7 @@ namespace DrataVio.Tests
                 // Without the server, the profile's failure is told from the main thread.
                 var onMainThread = new List<bool>();
                 MessagingCenter.Subscribe<Page, Xamarin.Forms.Internals.AlertArguments>(onMainThread, Page.AlertSignalName, (page, alert) => onMainThread.Add(Android.OS.Looper.MainLooper.IsCurrentThread));
-                GlobalData.serviceURL = "http://127.0.0.1:" + FreePort() + "/api/";
+                ServerGone();
                 app.OpenTile(dashboard, Resources.AppResources.TxtProfile);
                 app.RunUntil(() => onMainThread.Count > 0);
                 MessagingCenter.Unsubscribe<Page, Xamarin.Forms.Internals.AlertArguments>(onMainThread, Page.AlertSignalName);
