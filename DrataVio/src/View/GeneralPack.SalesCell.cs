@@ -5,7 +5,7 @@ namespace DrataVio.View
     public partial class GeneralPack : ContentPage
     {
         ///DataTemplate for Tools view  
-        private DataTemplate LoadToolsDataTemplate()
+        private DataTemplate LoadSalesTemplate()
         {
             // The factory runs once per created cell, so every row gets its own gesture, image
             // source and labels rather than sharing one instance.

@@ -19,7 +19,7 @@ namespace DrataVio.View
         /// lower-case properties "image", "title" and "description", so renaming a model property
         /// blanks that part of the card.
         /// </summary>
-        private ViewCell CreateToolCell()
+        private ViewCell CreateServicingCell()
         {
             var card = new StackLayout
             {

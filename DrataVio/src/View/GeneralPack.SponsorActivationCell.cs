@@ -59,7 +59,7 @@ namespace DrataVio.View {
                         // The cell's own binding context is the tool item, so the command is read
                         // from the page-level element's BindingContext instead; binding it to the
                         // item would look for OnToolSelected on the tool.
-                        tapGestureRecognizer.SetBinding (TapGestureRecognizer.CommandProperty, new Binding ("BindingContext.OnToolSelected", source: toolsSharingActivation));
+                        tapGestureRecognizer.SetBinding (TapGestureRecognizer.CommandProperty, new Binding ("BindingContext.OnToolSelected", source: toolsSponsorActivation));
                         // "." passes the whole tool item bound to this cell as the command
                         // parameter.
                         tapGestureRecognizer.SetBinding (TapGestureRecognizer.CommandParameterProperty, new Binding ("."));

@@ -15,7 +15,7 @@ namespace DrataVio.View
         private ListView toolsWhyLanveFen;
         private ListView toolsSales;
         private ListView toolsServicing;
-        private ListView toolsSharingActivation;
+        private ListView toolsSponsorActivation;
         private ListView toolsProducts;
         private GeneralPackBusinessModel _viewModel;
 
@@ -23,12 +23,12 @@ namespace DrataVio.View
         {
             Title = title;
             INameScope nameScope = new NameScope();
-            NameScope.SetNameScope(this, (NameScope)nameScope);
+            NameScope.SetNameScope(this, nameScope);
             nameScope.RegisterName(nameof(toolsSharingLegend), toolsSharingLegend);
             nameScope.RegisterName(nameof(toolsWhyLanveFen), toolsWhyLanveFen);
             nameScope.RegisterName(nameof(toolsSales), toolsSales);
             nameScope.RegisterName(nameof(toolsServicing), toolsServicing);
-            nameScope.RegisterName(nameof(toolsSharingActivation), toolsSharingActivation);
+            nameScope.RegisterName(nameof(toolsSponsorActivation), toolsSponsorActivation);
             nameScope.RegisterName(nameof(toolsProducts), toolsProducts);
             _viewModel = new GeneralPackBusinessModel("1", "1", "2", "17", "18", "19", "20");
             BindingContext = _viewModel;
@@ -53,7 +53,7 @@ namespace DrataVio.View
             internal GeneralPack root;
             internal object[] parentValues;
 
-            internal object LoadDataTemplate() => root.LoadDataTemplate().CreateContent();
+            internal object LoadDataTemplate() => root.LoadWhyLanveFenTemplate().CreateContent();
         }
 
         private sealed class SalesTemplate
@@ -61,7 +61,7 @@ namespace DrataVio.View
             internal GeneralPack root;
             internal object[] parentValues;
 
-            internal object LoadDataTemplate() => root.LoadToolsDataTemplate().CreateContent();
+            internal object LoadDataTemplate() => root.LoadSalesTemplate().CreateContent();
         }
 
         private sealed class ServicingTemplate
@@ -69,7 +69,7 @@ namespace DrataVio.View
             internal GeneralPack root;
             internal object[] parentValues;
 
-            internal object LoadDataTemplate() => root.CreateToolCell();
+            internal object LoadDataTemplate() => root.CreateServicingCell();
         }
 
         private sealed class SponsorActivationTemplate

@@ -8,7 +8,7 @@ namespace DrataVio.View
         /// Bindings use the lowercase member names image, title and description, so the pack's
         /// properties must match them exactly.
         /// </summary>
-        private DataTemplate LoadDataTemplate()
+        private DataTemplate LoadWhyLanveFenTemplate()
         {
             // The factory runs once per generated row, so every row gets its own views and gesture
             // recognizer.

@@ -77,11 +77,11 @@ namespace DrataVio.View
             servicingLoader.parentValues = new object[] { servicingTemplate, toolsServicing, grid, mainLayout, scrollView, this };
             toolsServicing.ItemTemplate = servicingTemplate;
 
-            toolsSharingActivation = CreateToolsList("ToolsSponsorActivation", 9);
+            toolsSponsorActivation = CreateToolsList("ToolsSponsorActivation", 9);
             var sponsorActivationLoader = new SponsorActivationTemplate { root = this };
             var sponsorActivationTemplate = new DataTemplate(sponsorActivationLoader.LoadDataTemplate);
-            sponsorActivationLoader.parentValues = new object[] { sponsorActivationTemplate, toolsSharingActivation, grid, mainLayout, scrollView, this };
-            toolsSharingActivation.ItemTemplate = sponsorActivationTemplate;
+            sponsorActivationLoader.parentValues = new object[] { sponsorActivationTemplate, toolsSponsorActivation, grid, mainLayout, scrollView, this };
+            toolsSponsorActivation.ItemTemplate = sponsorActivationTemplate;
 
             toolsProducts = CreateToolsList("ToolsProduct", 11);
             var productLoader = new ProductTemplate { root = this };
@@ -98,7 +98,7 @@ namespace DrataVio.View
             grid.Children.Add(CreateSectionLabel(AppResources.TxtServicing, 6));
             grid.Children.Add(toolsServicing);
             grid.Children.Add(CreateSectionLabel(AppResources.TxtSponsoringActivation, 8));
-            grid.Children.Add(toolsSharingActivation);
+            grid.Children.Add(toolsSponsorActivation);
             grid.Children.Add(CreateSectionLabel(AppResources.TxtProduct, 10));
             grid.Children.Add(toolsProducts);
 
