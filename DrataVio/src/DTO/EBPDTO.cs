@@ -89,7 +89,7 @@ namespace DrataVio.DTO
             }
         }
 
-        public bool sound_lin_twokVisible
+        public bool sound_link_twoVisible
         {
             get
             {

@@ -39,7 +39,7 @@ namespace DrataVio.DTO
             get { return !string.IsNullOrEmpty(sound_link); }
         }
 
-        public bool sound_lin_twokVisible
+        public bool sound_link_twoVisible
         {
             get { return !string.IsNullOrEmpty(sound_link_two); }
         }
