@@ -19,7 +19,7 @@ namespace DrataVio.ViewModel
         #region Methods
         protected override Page NextLevel(UserDTO user)
         {
-            return new DownloadThree(user);
+            return new DownlineThree(user);
         }
         #endregion Methods
 

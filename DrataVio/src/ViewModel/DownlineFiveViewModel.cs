@@ -89,11 +89,11 @@ namespace DrataVio.ViewModel
             try
             {
                 IsBusy = true;
-                STEntities.Request.UpLineRequest getFeeds = new STEntities.Request.UpLineRequest();
+                STEntities.Request.UpLineRequest upLineRequest = new STEntities.Request.UpLineRequest();
                 // The server is asked for members whose upline is this user's id.
-                getFeeds.UpLine = User.id.ToString();
+                upLineRequest.UpLine = User.id.ToString();
                 var result = JsonConvert.DeserializeObject<UpLineResponse>((await HttpRequestHelper<STEntities.Request.UpLineRequest>
-                    .POSTreq(ServiceTypes.getUserByUpline, getFeeds)).ToString());
+                    .POSTreq(ServiceTypes.getUserByUpline, upLineRequest)).ToString());
                 // Any Success other than 1 leaves the previous list in place; failures are
                 // written to debug output and shown.
                 if (result.Success == 1)

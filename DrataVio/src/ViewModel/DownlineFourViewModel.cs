@@ -89,10 +89,10 @@ namespace DrataVio.ViewModel
             try
             {
                 IsBusy = true;
-                STEntities.Request.UpLineRequest getFeeds = new STEntities.Request.UpLineRequest();
-                getFeeds.UpLine = User.id.ToString();
+                STEntities.Request.UpLineRequest upLineRequest = new STEntities.Request.UpLineRequest();
+                upLineRequest.UpLine = User.id.ToString();
                 var result = JsonConvert.DeserializeObject<UpLineResponse>((await HttpRequestHelper<STEntities.Request.UpLineRequest>
-                    .POSTreq(ServiceTypes.getUserByUpline, getFeeds)).ToString());
+                    .POSTreq(ServiceTypes.getUserByUpline, upLineRequest)).ToString());
                 // The list is replaced only on Success == 1; errors leave it unchanged and are
                 // logged and shown.
                 if (result.Success == 1)
@@ -128,7 +128,7 @@ namespace DrataVio.ViewModel
         /// Copies the tapped downline into a UserDTO so that DownlineFive can query that member's
         /// own downlines.
         /// </summary>
-        public System.Windows.Input.ICommand OnViewDownlineTwoCommand => new Command(async (data) =>
+        public System.Windows.Input.ICommand OnViewNextLevelCommand => new Command(async (data) =>
         {
             IsBusy = true;
             var user = new UserDTO();
@@ -151,7 +151,7 @@ namespace DrataVio.ViewModel
         /// <summary>
         /// A tap on the partner's row opens that partner's own partners, as its avatar does.
         /// </summary>
-        public System.Windows.Input.ICommand OnViewDownlineOneClicked => OnViewDownlineTwoCommand;
+        public System.Windows.Input.ICommand OnViewDownlineOneClicked => OnViewNextLevelCommand;
         #endregion Commands
     }
 }

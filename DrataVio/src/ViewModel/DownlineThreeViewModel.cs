@@ -89,10 +89,10 @@ namespace DrataVio.ViewModel
             try
             {
                 IsBusy = true;
-                STEntities.Request.UpLineRequest getFeeds = new STEntities.Request.UpLineRequest();
-                getFeeds.UpLine = User.id.ToString();
+                STEntities.Request.UpLineRequest upLineRequest = new STEntities.Request.UpLineRequest();
+                upLineRequest.UpLine = User.id.ToString();
                 var result = JsonConvert.DeserializeObject<UpLineResponse>((await HttpRequestHelper<STEntities.Request.UpLineRequest>
-                    .POSTreq(ServiceTypes.getUserByUpline, getFeeds)).ToString());
+                    .POSTreq(ServiceTypes.getUserByUpline, upLineRequest)).ToString());
                 // Only Success == 1 replaces the list, and a null Users array would throw inside
                 // the try, to be logged and shown.
                 if (result.Success == 1)
@@ -132,10 +132,9 @@ namespace DrataVio.ViewModel
 
 
         /// <summary>
-        /// Builds the UserDTO that DownlineFour needs from the tapped row. The name says Two, but
-        /// it opens the fourth level.
+        /// Builds a UserDTO from the tapped row and opens that partner's level (NextLevel).
         /// </summary>
-        public System.Windows.Input.ICommand OnViewDownlineTwoCommand => new Command(async (data) =>
+        public System.Windows.Input.ICommand OnViewNextLevelCommand => new Command(async (data) =>
         {
             IsBusy = true;
             var user = new UserDTO();
@@ -157,7 +156,7 @@ namespace DrataVio.ViewModel
         /// <summary>
         /// A tap on the partner's row opens that partner's own partners, as its avatar does.
         /// </summary>
-        public System.Windows.Input.ICommand OnViewDownlineOneClicked => OnViewDownlineTwoCommand;
+        public System.Windows.Input.ICommand OnViewDownlineOneClicked => OnViewNextLevelCommand;
         #endregion Commands
     }
 }

@@ -7,10 +7,10 @@ using Xamarin.Forms.Xaml;
 namespace DrataVio.View
 {
     [XamlCompilation(XamlCompilationOptions.Compile)]
-    public partial class DownloadThree : ContentPage
+    public partial class DownlineThree : ContentPage
     {
         DownlineThreeViewModel _viewModel;
-        public DownloadThree(UserDTO user)
+        public DownlineThree(UserDTO user)
         {
             InitializeComponent();
             // The view model keeps the page's user, which the header bindings read as User.
