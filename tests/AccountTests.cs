@@ -191,7 +191,7 @@ namespace DrataVio.Tests
                 var login = app.WaitFor<Login>();
                 Tap(login, AppResources.TxtForgetPassword);
                 var page = app.WaitFor<ForgotPasswordPage>();
-                var email = page.FindByName<CustomEntry>("UsernameEntry");
+                var email = page.FindByName<CustomEntry>("EmailEntry");
                 email.Text = "member@galrivio";
                 Click(page, AppResources.TxtSubmit);
                 Assert.True(email.IsBorderErrorVisible);

@@ -73,7 +73,7 @@ namespace DrataVio.Tests
                 All<ImageButton>(NavigationPage.GetTitleView(profile)).First().Command.Execute(null);
                 var page = app.WaitFor<EditProfile>();
                 var vm = (EditProfileViewModel)page.BindingContext;
-                var countries = page.FindByName<Picker>("LanguagePicker");
+                var countries = page.FindByName<Picker>("CountryPicker");
                 var birthday = page.FindByName<Entry>("registerDOBEntry");
                 app.RunUntil(() => !string.IsNullOrEmpty(birthday.Text) && countries.ItemsSource == vm.ListCountries && countries.SelectedItem != null);
 

@@ -19,7 +19,7 @@ namespace DrataVio
     {
         private CustomEntry FirstNameEntry;
         private CustomEntry LastNameEntry;
-        private NonEventBorderLessPicker LanguagePicker;
+        private NonEventBorderLessPicker CountryPicker;
         private CustomEntry TelEntry;
         private CustomEntry EmailEntry;
         private NullableDatePicker registerDOB;
@@ -142,7 +142,7 @@ namespace DrataVio
                 Content = flagImage
             };
 
-            LanguagePicker = new NonEventBorderLessPicker
+            CountryPicker = new NonEventBorderLessPicker
             {
                 FontSize = 15,
                 TextColor = Color.Black,
@@ -154,8 +154,8 @@ namespace DrataVio
                 HorizontalTextAlignment = TextAlignment.Start,
                 VerticalTextAlignment = TextAlignment.Center
             };
-            LanguagePicker.SetBinding(Picker.ItemsSourceProperty, "ListCountries");
-            LanguagePicker.SetBinding(Picker.SelectedItemProperty, "SelectedCountry");
+            CountryPicker.SetBinding(Picker.ItemsSourceProperty, "ListCountries");
+            CountryPicker.SetBinding(Picker.SelectedItemProperty, "SelectedCountry");
 
             var countryFrame = new Frame
             {
@@ -166,7 +166,7 @@ namespace DrataVio
                 Content = new StackLayout
                 {
                     Orientation = StackOrientation.Horizontal,
-                    Children = { flagFrame, LanguagePicker }
+                    Children = { flagFrame, CountryPicker }
                 }
             };
             countryFrame.SetBinding(Frame.BorderColorProperty, "CountryErrorColor");

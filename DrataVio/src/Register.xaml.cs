@@ -18,7 +18,7 @@ namespace DrataVio
             _viewModel = BindingContext as DrataVio.ViewModel.RegisterViewModel;
             // Messages from any sender close the open picker.
             MessagingCenter.Subscribe<object>(this, "OkSelect_Clicked", (sender) => {
-                LanguagePicker.Unfocus();
+                CountryPicker.Unfocus();
             });
             MessagingCenter.Subscribe<object>(this, "RegisterClicked", (sender) => {
                 registerDOB.Unfocus();

@@ -34,10 +34,10 @@ namespace DrataVio.View
             MessagingCenter.Subscribe<object>(this, "OkEdit_Clicked", (sender) => {
                 // Dropping focus closes the country picker once its own OK or Cancel is pressed;
                 // the picker's SelectedItem binding carries the chosen country to the view model.
-                LanguagePicker.Unfocus();
+                CountryPicker.Unfocus();
             });
             MessagingCenter.Subscribe<object>(this, "CancelEdit_Clicked", (sender) => {
-                LanguagePicker.Unfocus();
+                CountryPicker.Unfocus();
             });
             MessagingCenter.Subscribe<object>(this, "RegisterClicked", (sender) => {
                 // The hidden date picker keeps focus after its dialog is dismissed; unfocusing it
