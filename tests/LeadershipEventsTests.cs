@@ -146,7 +146,7 @@ namespace DrataVio.Tests
             using (var app = new AppHost())
             {
                 LogIn(app).EBPPlusCommand.Execute(null);
-                var list = app.WaitFor<EBPList>().FindByName<ListView>("successStories");
+                var list = app.WaitFor<EBPList>().FindByName<ListView>("ebpList");
                 app.RunUntil(() => list.ItemsSource is IEnumerable<EBPDTO> items && items.Any());
                 Assert.Equal(new[] { "EBP+ 1", "EBP+ 2" }, ((IEnumerable<EBPDTO>)list.ItemsSource).Select(e => e.Title));
                 EBPPlus Open(int index)

@@ -9,13 +9,13 @@ namespace DrataVio.View
     public partial class EBPPlus : ContentPage
     {
         EBPPlusViewModel _viewModel;
-        public EBPPlus(EBPDTO storiesDTO)
+        public EBPPlus(EBPDTO ebp)
         {
             InitializeComponent();
-            // A null storiesDTO throws, at the latest when its Title is read below.
-            _viewModel = new EBPPlusViewModel(storiesDTO);
+            // A null ebp throws, at the latest when its Title is read below.
+            _viewModel = new EBPPlusViewModel(ebp);
             this.BindingContext = _viewModel;
-            Title = storiesDTO.Title;
+            Title = ebp.Title;
         }
         protected override void OnAppearing()
         {

@@ -48,7 +48,7 @@ namespace DrataVio.ViewModel
             }
         }
 
-        public ICommand OnStoriesSelected => new Command<EBPDTO>(async (ebp) =>
+        public ICommand OnEBPSelected => new Command<EBPDTO>(async (ebp) =>
         {
             await navigation.PushAsync(new EBPPlus(ebp));
         });
