@@ -52,19 +52,19 @@ namespace DrataVio.ViewModel
 
             }
         }
-        private string _currentMonth { get; set; }
-        public string CurrentMonth
+        private string _currentYear { get; set; }
+        public string CurrentYear
         {
-            get { return _currentMonth; }
+            get { return _currentYear; }
             set
             {
-                if (_currentMonth == value)
+                if (_currentYear == value)
                 {
                     return;
                 }
 
-                _currentMonth = value;
-                NotifyPropertyChanged(nameof(CurrentMonth));
+                _currentYear = value;
+                NotifyPropertyChanged(nameof(CurrentYear));
             }
         }
         #endregion
@@ -234,9 +234,8 @@ namespace DrataVio.ViewModel
             {
                 CurrentCulture = new CultureInfo("en-GB");
             }
-            // CurrentMonth holds only the year, and the other setters of CurrentMonth keep that
-            // same form.
-            CurrentMonth = DateTime.UtcNow.ToString("yyyy");
+            // The other setters of CurrentYear keep this same form.
+            CurrentYear = DateTime.UtcNow.ToString("yyyy");
             CurrentCalendarDate = DateTime.Now;
             SelectedImage = "https://images.example/public/images/globe.png";
             DayTappedCommand = new Command<object>(async(data) => { await MeetingSelected(data, false); });
@@ -314,7 +313,7 @@ namespace DrataVio.ViewModel
             // ListMeetings as it was.
             if (Convert.ToDateTime(obj) >= DateTime.Now.AddDays(-1))
             {
-                CurrentMonth = Convert.ToDateTime(obj).ToString("yyyy");
+                CurrentYear = Convert.ToDateTime(obj).ToString("yyyy");
 
                 try
                 {
@@ -720,7 +719,7 @@ namespace DrataVio.ViewModel
             {
                 return new Command(async () =>
                 {
-                    CurrentMonth = CurrentCalendarDate.ToString("yyyy");
+                    CurrentYear = CurrentCalendarDate.ToString("yyyy");
                 });
             }
         }
