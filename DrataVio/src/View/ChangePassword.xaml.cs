@@ -7,13 +7,13 @@ namespace DrataVio.View
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ChangePassword : ContentPage
     {
-        public readonly ChangePasswordViewModel _collection = new ChangePasswordViewModel();
+        public readonly ChangePasswordViewModel _viewModel = new ChangePasswordViewModel();
         public ChangePassword()
         {
             InitializeComponent();
             // All XAML bindings, the three password fields and ChangePasswordCommand, resolve
             // against this view model.
-            BindingContext = _collection;
+            BindingContext = _viewModel;
         }
     }
 }

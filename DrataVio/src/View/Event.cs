@@ -16,13 +16,13 @@ namespace DrataVio.View
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class Event : ContentPage
     {
-        public readonly EventViewModel _collection = new EventViewModel();
+        public readonly EventViewModel _viewModel = new EventViewModel();
 
         public Event()
         {
             InitializeComponent();
             // Gives the XAML bindings DayTappedCommand and ListEvents their source.
-            BindingContext = _collection;
+            BindingContext = _viewModel;
             // Stops the calendar from moving to or tapping days before today; it is set after
             // InitializeComponent because EventCalendar is null until then.
             EventCalendar.MinimumDate = DateTime.Today;

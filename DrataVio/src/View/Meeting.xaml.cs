@@ -8,14 +8,14 @@ using Xamarin.Forms.Xaml;
 namespace DrataVio.View {
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class Meeting : ContentPage {
-        public readonly MeetingViewModel _collection = new MeetingViewModel();
+        public readonly MeetingViewModel _viewModel = new MeetingViewModel();
         public Meeting() {
             try {
                 InitializeComponent();
 
                 // Set after InitializeComponent so the XAML bindings, including the x:Reference
                 // lookups to MeetingsView.BindingContext, resolve against this view model.
-                BindingContext = _collection;
+                BindingContext = _viewModel;
                 #region Subscribe Pickers events
                 // Access Type      
                 MessagingCenter.Subscribe<object>(this, "OkAccessType_Clicked", (sender) => {
@@ -41,7 +41,7 @@ namespace DrataVio.View {
             base.OnAppearing();
             // Set on every appearance, after the page is on a navigation stack, so the view
             // model's meeting and share commands can push pages.
-            _collection.navigation = Navigation;
+            _viewModel.navigation = Navigation;
         }
     }
 }

@@ -9,13 +9,13 @@ namespace DrataVio.View
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class STU : ContentPage
     {
-        public readonly STUViewModel _collection = new STUViewModel();
+        public readonly STUViewModel _viewModel = new STUViewModel();
 
         public STU()
         {
             InitializeComponent();
             // The loading overlay's IsBusy trigger binds to this view model.
-            BindingContext = _collection;
+            BindingContext = _viewModel;
         }
         private void ContentPage_Appearing(object sender, System.EventArgs e)
         {
