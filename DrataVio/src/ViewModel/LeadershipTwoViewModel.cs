@@ -25,7 +25,7 @@ namespace DrataVio.ViewModel
     {
         public ObservableCollection<LeadershipDTO> listLeaderships { get; set; }
         string leadershiptype;
-        bool webinar_id_Visible;
+        bool isRegisteredForWebinar;
         public ObservableCollection<LeadershipDTO> ListLeaderships
         {
             get { return listLeaderships; }
@@ -44,17 +44,17 @@ namespace DrataVio.ViewModel
                 NotifyPropertyChanged("Leadershiptype");
             }
         }
-        public bool Webinar_id_Visible
+        public bool IsRegisteredForWebinar
         {
-            get { return webinar_id_Visible; }
+            get { return isRegisteredForWebinar; }
             set
             {
-                if (webinar_id_Visible == value)
+                if (isRegisteredForWebinar == value)
                 {
                     return;
                 }
-                webinar_id_Visible = value;
-                NotifyPropertyChanged("Webinar_id_Visible");
+                isRegisteredForWebinar = value;
+                NotifyPropertyChanged("IsRegisteredForWebinar");
             }
         }
 
@@ -99,8 +99,7 @@ namespace DrataVio.ViewModel
         {
             var handler = new System.IdentityModel.Tokens.Jwt.JwtSecurityTokenHandler();
             var issuedAt = DateTime.UtcNow;
-            string isureKey = "YOUR_ZOOM_API_SECRET";
-            var secret = System.Text.Encoding.ASCII.GetBytes(isureKey);
+            var secret = System.Text.Encoding.ASCII.GetBytes("YOUR_ZOOM_API_SECRET");
 
             var tokenDescriptor = new Microsoft.IdentityModel.Tokens.SecurityTokenDescriptor
             {
@@ -110,8 +109,7 @@ namespace DrataVio.ViewModel
             };
 
             var stoken = handler.CreateToken(tokenDescriptor);
-            var token = handler.WriteToken(stoken);
-            return token;
+            return handler.WriteToken(stoken);
         }
 
         public ICommand OnWebinarSelected
@@ -155,11 +153,11 @@ namespace DrataVio.ViewModel
                                 {
                                     request.Language = "english";
                                 }
-                                var profilerequest = await HttpRequestHelper<ProfileRequest>.POSTreq(ServiceTypes.getProfile, request);
-                                ProfileResponse profileReqData = JsonConvert.DeserializeObject<ProfileResponse>(profilerequest.ToString());
-                                if (profileReqData.Success == 1)
+                                var responseProDetails = await HttpRequestHelper<ProfileRequest>.POSTreq(ServiceTypes.getProfile, request);
+                                ProfileResponse profileResData = JsonConvert.DeserializeObject<ProfileResponse>(responseProDetails.ToString());
+                                if (profileResData.Success == 1)
                                 {
-                                    UserDTO user = profileReqData.User;
+                                    UserDTO user = profileResData.User;
 
                                     ZoomRegistrantRequest registrantRequest = new ZoomRegistrantRequest();
                                     registrantRequest.Address = user.address;
@@ -186,7 +184,7 @@ namespace DrataVio.ViewModel
 
                                     if (!string.IsNullOrEmpty(zoomRes.Topic))
                                     {
-                                        Webinar_id_Visible = true;
+                                        IsRegisteredForWebinar = true;
                                     }
                                     else
                                     {
@@ -269,11 +267,11 @@ namespace DrataVio.ViewModel
 
                     if (regRes.Registrants.Any(p => p.Email == profRes.User.email))
                     {
-                        Webinar_id_Visible = true;
+                        IsRegisteredForWebinar = true;
                     }
                     else
                     {
-                        Webinar_id_Visible = false;
+                        IsRegisteredForWebinar = false;
                     }
                 }
             }

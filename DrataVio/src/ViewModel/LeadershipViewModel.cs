@@ -25,7 +25,7 @@ namespace DrataVio.ViewModel
     {
         public ObservableCollection<SapDTO> listLeaderships { get; set; }
         string leadershiptype;
-        bool webinar_id_Visible;
+        bool isRegisteredForWebinar;
         public ObservableCollection<SapDTO> ListLeaderships
         {
             get { return listLeaderships; }
@@ -44,17 +44,17 @@ namespace DrataVio.ViewModel
                 NotifyPropertyChanged("Leadershiptype");
             }
         }
-        public bool Webinar_id_Visible
+        public bool IsRegisteredForWebinar
         {
-            get { return webinar_id_Visible; }
+            get { return isRegisteredForWebinar; }
             set
             {
-                if (webinar_id_Visible == value)
+                if (isRegisteredForWebinar == value)
                 {
                     return;
                 }
-                webinar_id_Visible = value;
-                NotifyPropertyChanged("Webinar_id_Visible");
+                isRegisteredForWebinar = value;
+                NotifyPropertyChanged("IsRegisteredForWebinar");
             }
         }
         public LeadershipViewModel(string type)
@@ -113,8 +113,7 @@ namespace DrataVio.ViewModel
         {
             var handler = new System.IdentityModel.Tokens.Jwt.JwtSecurityTokenHandler();
             var issuedAt = DateTime.UtcNow;
-            string isureKey = "YOUR_ZOOM_API_SECRET";
-            var secret = System.Text.Encoding.ASCII.GetBytes(isureKey);
+            var secret = System.Text.Encoding.ASCII.GetBytes("YOUR_ZOOM_API_SECRET");
 
             var tokenDescriptor = new Microsoft.IdentityModel.Tokens.SecurityTokenDescriptor
             {
@@ -124,8 +123,7 @@ namespace DrataVio.ViewModel
             };
 
             var stoken = handler.CreateToken(tokenDescriptor);
-            var token = handler.WriteToken(stoken);
-            return token;
+            return handler.WriteToken(stoken);
         }
 
         public ICommand OnWebinarSelected
@@ -189,7 +187,7 @@ namespace DrataVio.ViewModel
 
                                 if (!string.IsNullOrEmpty(zoomRes.Topic))
                                 {
-                                    Webinar_id_Visible = true;
+                                    IsRegisteredForWebinar = true;
                                 }
 
                             }
@@ -231,11 +229,11 @@ namespace DrataVio.ViewModel
 
                     if (regRes.Registrants.Any(p => p.Email == profileResData.User.email))
                     {
-                        Webinar_id_Visible = true;
+                        IsRegisteredForWebinar = true;
                     }
                     else
                     {
-                        Webinar_id_Visible = false;
+                        IsRegisteredForWebinar = false;
                     }
                 }
             }
