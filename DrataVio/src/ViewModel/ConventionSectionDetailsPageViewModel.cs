@@ -150,8 +150,8 @@ namespace DrataVio.ViewModel
         /// </summary>
         public static string ZoomToken()
         {
-            DateTime baseDatet = DateTime.UtcNow;
-            DateTime d = baseDatet.AddMinutes(20);
+            DateTime baseDate = DateTime.UtcNow;
+            DateTime d = baseDate.AddMinutes(20);
             var Key = "YOUR_ZOOM_API_KEY";
             var Secret = "YOUR_ZOOM_API_SECRET";
             int timestamp = (int)(d - new DateTime(1970, 1, 1)).TotalSeconds;  
@@ -163,8 +163,7 @@ namespace DrataVio.ViewModel
             };
             var securityToken = new JwtSecurityToken(header, payload);
             var handler = new JwtSecurityTokenHandler();
-            var tokenString = handler.WriteToken(securityToken);
-            return tokenString;
+            return handler.WriteToken(securityToken);
         }
         /// <summary>
         /// Issuer token valid for 30 seconds. The secret is encoded as ASCII here, unlike the UTF-8
@@ -184,9 +183,8 @@ namespace DrataVio.ViewModel
 
             };
             var token = tokenHandler.CreateToken(tokenDescriptor);
-            var tokenstring = tokenHandler.WriteToken(token);
 
-            return tokenstring;
+            return tokenHandler.WriteToken(token);
         }
 
 
