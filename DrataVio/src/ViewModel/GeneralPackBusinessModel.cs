@@ -20,21 +20,20 @@ namespace DrataVio.ViewModel
     public class GeneralPackBusinessModel: BaseViewModel
     {
         /// <summary>
-        /// Six-subcategory form. subCatID feeds ToolsSharingLegend, subCatID1 ToolsWhyLanveFen,
-        /// subCatID2 ToolsProduct, subCatID3 ToolsSales, subCatID4 ToolsSponsorActivation and
-        /// subCatID5 ToolsServicing; swapping arguments swaps which list shows which tools.
+        /// Six-subcategory form, one subcategory for each list; swapping arguments swaps which
+        /// list shows which tools.
         /// </summary>
-        public GeneralPackBusinessModel(string catID, string subCatID,string subCatID1,string subCatID2, string subCatID3, string subCatID4, string subCatID5)
+        public GeneralPackBusinessModel(string catID, string sharingLegendSubCatID,string whyLanveFenSubCatID,string productSubCatID, string salesSubCatID, string sponsorActivationSubCatID, string servicingSubCatID)
         {
             // The fetches are fire-and-forget: the constructor returns before any list is loaded,
             // the six requests run at once on pool threads, and they may finish in any order.
             // Bound lists start null and fill in as each response arrives.
-            Task.Run(async () => await GetSharingLegendTools(catID, subCatID));
-            Task.Run(async () => await GetWhyLanveFenTools(catID,subCatID1));
-            Task.Run(async () => await GetProduct(catID, subCatID2));
-            Task.Run(async () => await GetSales(catID, subCatID3));
-            Task.Run(async () => await GetSponsoringActivation(catID,subCatID4));
-            Task.Run(async () => await GetServicing(catID, subCatID5));
+            Task.Run(async () => await GetSharingLegendTools(catID, sharingLegendSubCatID));
+            Task.Run(async () => await GetWhyLanveFenTools(catID,whyLanveFenSubCatID));
+            Task.Run(async () => await GetProduct(catID, productSubCatID));
+            Task.Run(async () => await GetSales(catID, salesSubCatID));
+            Task.Run(async () => await GetSponsoringActivation(catID,sponsorActivationSubCatID));
+            Task.Run(async () => await GetServicing(catID, servicingSubCatID));
         }
 
         /// <summary>
@@ -42,12 +41,12 @@ namespace DrataVio.ViewModel
         /// six-argument form, through the TR90 loaders, and never loads ToolsSponsorActivation or
         /// ToolsServicing, so those stay null.
         /// </summary>
-        public GeneralPackBusinessModel(string catID, string subCatID, string subCatID1, string subCatID2, string subCatID3)
+        public GeneralPackBusinessModel(string catID, string sharingLegendSubCatID, string whyLanveFenSubCatID, string productSubCatID, string salesSubCatID)
         {
-            Task.Run(async () => await GetSharingLegendTools(catID, subCatID));
-            Task.Run(async () => await GetWhyLanveFenTools(catID, subCatID1));
-            Task.Run(async () => await GetTR90Product(catID, subCatID2));
-            Task.Run(async () => await GetTR90Sales(catID, subCatID3));
+            Task.Run(async () => await GetSharingLegendTools(catID, sharingLegendSubCatID));
+            Task.Run(async () => await GetWhyLanveFenTools(catID, whyLanveFenSubCatID));
+            Task.Run(async () => await GetTR90Product(catID, productSubCatID));
+            Task.Run(async () => await GetTR90Sales(catID, salesSubCatID));
         }
 
         ObservableCollection<ToolDTO> _toolsSharingLegend;
@@ -200,7 +199,7 @@ namespace DrataVio.ViewModel
             }
         }
 
-        async Task GetWhyLanveFenTools(string catID, string subCatID1)
+        async Task GetWhyLanveFenTools(string catID, string subCatID)
         {
             try
             {
@@ -208,7 +207,7 @@ namespace DrataVio.ViewModel
                 ToolByCategoryRequest toolByCategoryRequest = new ToolByCategoryRequest();
                 toolByCategoryRequest.Access_Token = SessionHelper.AccessToken;
                 toolByCategoryRequest.CategoryID = catID;
-                toolByCategoryRequest.SubCategoryID = subCatID1;
+                toolByCategoryRequest.SubCategoryID = subCatID;
 
                 if (SessionHelper._selectedLang.Contains("English"))
                 {
@@ -248,7 +247,7 @@ namespace DrataVio.ViewModel
             }
         }
 
-        async Task GetProduct(string catID, string subCatID2)
+        async Task GetProduct(string catID, string subCatID)
         {
             try
             {
@@ -256,7 +255,7 @@ namespace DrataVio.ViewModel
                 ToolByCategoryRequest toolByCategoryRequest = new ToolByCategoryRequest();
                 toolByCategoryRequest.Access_Token = SessionHelper.AccessToken;
                 toolByCategoryRequest.CategoryID = catID;
-                toolByCategoryRequest.SubCategoryID = subCatID2;
+                toolByCategoryRequest.SubCategoryID = subCatID;
 
                 if (SessionHelper._selectedLang.Contains("English"))
                 {
@@ -293,11 +292,7 @@ namespace DrataVio.ViewModel
             }
         }
 
-        /// <summary>
-        /// The parameter is named subCatID1, but the six-argument constructor passes subCatID3
-        /// here.
-        /// </summary>
-        async Task GetSales(string catID, string subCatID1)
+        async Task GetSales(string catID, string subCatID)
         {
             try
             {
@@ -305,7 +300,7 @@ namespace DrataVio.ViewModel
                 ToolByCategoryRequest toolByCategoryRequest = new ToolByCategoryRequest();
                 toolByCategoryRequest.Access_Token = SessionHelper.AccessToken;
                 toolByCategoryRequest.CategoryID = catID;
-                toolByCategoryRequest.SubCategoryID = subCatID1;
+                toolByCategoryRequest.SubCategoryID = subCatID;
 
                 if (SessionHelper._selectedLang.Contains("English"))
                 {
@@ -387,11 +382,7 @@ namespace DrataVio.ViewModel
             }
         }
 
-        /// <summary>
-        /// The parameter is named subCatID1, but the six-argument constructor passes subCatID5
-        /// here.
-        /// </summary>
-        async Task GetServicing(string catID, string subCatID1)
+        async Task GetServicing(string catID, string subCatID)
         {
             try
             {
@@ -399,7 +390,7 @@ namespace DrataVio.ViewModel
                 ToolByCategoryRequest toolByCategoryRequest = new ToolByCategoryRequest();
                 toolByCategoryRequest.Access_Token = SessionHelper.AccessToken;
                 toolByCategoryRequest.CategoryID = catID;
-                toolByCategoryRequest.SubCategoryID = subCatID1;
+                toolByCategoryRequest.SubCategoryID = subCatID;
 
                 if (SessionHelper._selectedLang.Contains("English"))
                 {
@@ -441,7 +432,7 @@ namespace DrataVio.ViewModel
         /// property. Only the four-argument constructor uses it, so within one instance it never
         /// competes with GetProduct.
         /// </summary>
-        async Task GetTR90Product(string catID, string subCatID2)
+        async Task GetTR90Product(string catID, string subCatID)
         {
             try
             {
@@ -450,7 +441,7 @@ namespace DrataVio.ViewModel
 
                 toolByCategoryRequest.Access_Token = SessionHelper.AccessToken;
                 toolByCategoryRequest.CategoryID = catID;
-                toolByCategoryRequest.SubCategoryID = subCatID2;
+                toolByCategoryRequest.SubCategoryID = subCatID;
 
                 if (SessionHelper._selectedLang.Contains("English"))
                 {
@@ -488,10 +479,9 @@ namespace DrataVio.ViewModel
         }
 
         /// <summary>
-        /// This loader writes ToolsSales as GetSales does. Its subCatID1 parameter receives
-        /// subCatID3 from the four-argument constructor.
+        /// This loader writes ToolsSales as GetSales does.
         /// </summary>
-        async Task GetTR90Sales(string catID, string subCatID1)
+        async Task GetTR90Sales(string catID, string subCatID)
         {
             try
             {
@@ -499,7 +489,7 @@ namespace DrataVio.ViewModel
                 ToolByCategoryRequest toolByCategoryRequest = new ToolByCategoryRequest();
                 toolByCategoryRequest.Access_Token = SessionHelper.AccessToken;
                 toolByCategoryRequest.CategoryID = catID;
-                toolByCategoryRequest.SubCategoryID = subCatID1;
+                toolByCategoryRequest.SubCategoryID = subCatID;
 
                 if (SessionHelper._selectedLang.Contains("English"))
                 {
