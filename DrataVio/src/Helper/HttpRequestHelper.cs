@@ -14,7 +14,7 @@ namespace DrataVio.Helper
     public class HttpRequestHelper<T> where T : class
     {
         //POST Request
-        public static async Task<JsonValue> POSTreq(ServiceTypes services, T saleEntity)
+        public static async Task<JsonValue> POSTreq(ServiceTypes services, T entity)
         {
             //fetch the URL description value
             string urlAppender = GetDescription(services);
@@ -31,14 +31,13 @@ namespace DrataVio.Helper
             }
 
             //Serializes the specified object to a JSON string. using Newtonsoft.Json;(need to import)
-            string jsonString = JsonConvert.SerializeObject(saleEntity);
+            string jsonString = JsonConvert.SerializeObject(entity);
 
             //httpclient to send the https request as await
             string responseString = await (await new HttpClient().PostAsync(uri, new StringContent(jsonString, Encoding.UTF8, "application/json"))).Content.ReadAsStringAsync();
 
-            //converting response string to jasonsource value string
-            string responJsonText = responseString;
-            return await Task.Run(() => JsonValue.Parse(responJsonText));
+            //converting response string to a JsonValue
+            return await Task.Run(() => JsonValue.Parse(responseString));
         }
 
 
@@ -50,31 +49,29 @@ namespace DrataVio.Helper
             string jsonString = JsonConvert.SerializeObject(entity);
 
             //httpclient to send the https request as await
-            HttpClient HttpClient = new HttpClient()
+            HttpClient httpClient = new HttpClient()
             {
                 DefaultRequestHeaders = { Authorization = new AuthenticationHeaderValue("bearer", token) }
             };
-            string responseString = await (await HttpClient.PostAsync(uri, new StringContent(jsonString, Encoding.UTF8, "application/json"))).Content.ReadAsStringAsync();
+            string responseString = await (await httpClient.PostAsync(uri, new StringContent(jsonString, Encoding.UTF8, "application/json"))).Content.ReadAsStringAsync();
 
-            //converting response string to jasonsource value string
-            string responJsonText = responseString;
-            return await Task.Run(() => JsonValue.Parse(responJsonText));
+            //converting response string to a JsonValue
+            return await Task.Run(() => JsonValue.Parse(responseString));
         }
 
         public static async Task<JsonValue> GETTBearerReq(string services, string token)
         {
-            Uri uri = new Uri($"{GlobalData.zoomServiceURL}{services.ToString()}");
+            Uri uri = new Uri($"{GlobalData.zoomServiceURL}{services}");
 
             //httpclient to send the https request as await
-            HttpClient HttpClient = new HttpClient()
+            HttpClient httpClient = new HttpClient()
             {
                 DefaultRequestHeaders = { Authorization = new AuthenticationHeaderValue("bearer", token) }
             };
-            string responseString = await (await HttpClient.GetAsync(uri)).Content.ReadAsStringAsync();
+            string responseString = await (await httpClient.GetAsync(uri)).Content.ReadAsStringAsync();
 
-            //converting response string to jasonsource value string
-            string responJsonText = responseString;
-            return await Task.Run(() => JsonValue.Parse(responJsonText));
+            //converting response string to a JsonValue
+            return await Task.Run(() => JsonValue.Parse(responseString));
         }
 
         private static string GetDescription(ServiceTypes services)
