@@ -218,13 +218,13 @@ namespace DrataVio.ViewModel
             try
             {
                 IsBusy = true;
-                EventAttendeeRequest tools =
+                EventAttendeeRequest attendeeRequest =
                     new EventAttendeeRequest();
-                tools.Access_Token = SessionHelper.AccessToken;
-                tools.ID = SelectedEvent.id.ToString();
+                attendeeRequest.Access_Token = SessionHelper.AccessToken;
+                attendeeRequest.ID = SelectedEvent.id.ToString();
 
                 var response = await HttpRequestHelper<EventAttendeeRequest>.POSTreq
-                    (ServiceTypes.meetingAttendanceStatus, tools);
+                    (ServiceTypes.meetingAttendanceStatus, attendeeRequest);
 
                 EventAttendeeResponse res = JsonConvert.DeserializeObject<EventAttendeeResponse>
                     (response.ToString());
@@ -327,12 +327,12 @@ namespace DrataVio.ViewModel
             try
             {
                 IsBusy = true;
-                EventAttendeeRequest tools = new EventAttendeeRequest();
-                tools.Access_Token = SessionHelper.AccessToken;
-                tools.ID = SelectedEvent.id.ToString();
+                EventAttendeeRequest attendeeRequest = new EventAttendeeRequest();
+                attendeeRequest.Access_Token = SessionHelper.AccessToken;
+                attendeeRequest.ID = SelectedEvent.id.ToString();
                
                 var response = await HttpRequestHelper<EventAttendeeRequest>.POSTreq
-                    (ServiceTypes.saveMeetingAttendee, tools);
+                    (ServiceTypes.saveMeetingAttendee, attendeeRequest);
                 
                 EventAttendeeResponse res = JsonConvert.DeserializeObject<EventAttendeeResponse>
                     (response.ToString());

@@ -61,8 +61,8 @@ namespace DrataVio.ViewModel
             // 2024.
             eventReq.Date = dt.ToString("yyyy-MM-dd");
 
-            var sampleModels = await HttpRequestHelper<EventRequest>.POSTreq(ServiceTypes.eventsByDate, eventReq);
-            EventResponse response = JsonConvert.DeserializeObject<EventResponse>(sampleModels.ToString());
+            var result = await HttpRequestHelper<EventRequest>.POSTreq(ServiceTypes.eventsByDate, eventReq);
+            EventResponse response = JsonConvert.DeserializeObject<EventResponse>(result.ToString());
 
             if (response.Success == 1)
             {
@@ -71,7 +71,7 @@ namespace DrataVio.ViewModel
                 {
                     Title = dc.Title,
                     ID = (int)dc.Id,
-                    IsPublic = (dc.Status == "Public" ? 1 : 0) == 1,
+                    IsPublic = dc.Status == "Public",
                     EventDate = dc.EventDate.ToString("dd MMMM"),
                     Status = dc.Status
                 }).ToList();
@@ -102,8 +102,8 @@ namespace DrataVio.ViewModel
 
             // Started from the constructor; any exception here is lost because the task is never
             // awaited.
-            var sampleModels = await HttpRequestHelper<EventRequest>.POSTreq(ServiceTypes.events, eventReq);
-            EventResponse response = JsonConvert.DeserializeObject<EventResponse>(sampleModels.ToString());
+            var result = await HttpRequestHelper<EventRequest>.POSTreq(ServiceTypes.events, eventReq);
+            EventResponse response = JsonConvert.DeserializeObject<EventResponse>(result.ToString());
 
             if (response.Success == 1)
             {
@@ -112,7 +112,7 @@ namespace DrataVio.ViewModel
                     {
                         Title = dc.Title,
                         ID = (int)dc.Id,
-                        IsPublic = (dc.Status == "Public" ? 1 : 0) == 1,
+                        IsPublic = dc.Status == "Public",
                         EventDate = dc.EventDate.ToString("dd MMMM"),
                         Status = dc.Status
                     }).ToList();

@@ -442,7 +442,7 @@ namespace DrataVio.ViewModel
 
         internal async Task SignUpClicked()
         {
-            JsonValue userLoginResponse = null;
+            JsonValue registerResponse = null;
             try
             {
                 IsBusy = true;
@@ -474,8 +474,8 @@ namespace DrataVio.ViewModel
                         // built by the constructor plays no part in the request.
                         request.CountryID = SelectedCountry.id.ToString();
 
-                        userLoginResponse = await HttpRequestHelper<RegisterUserRequest>.POSTreq(ServiceTypes.register, request);
-                        var responseResult = JsonConvert.DeserializeObject<RegisterUserResponse>(userLoginResponse.ToString());
+                        registerResponse = await HttpRequestHelper<RegisterUserRequest>.POSTreq(ServiceTypes.register, request);
+                        var responseResult = JsonConvert.DeserializeObject<RegisterUserResponse>(registerResponse.ToString());
 
                         if (responseResult.Success == 1)
                         {
@@ -498,10 +498,10 @@ namespace DrataVio.ViewModel
             }
             catch (Exception ex)
             {
-                // userLoginResponse is still null when the failure happens before the register
+                // registerResponse is still null when the failure happens before the register
                 // POST returns (validation, request building, the network call); the exception's
                 // own message is shown then, and also when the server body has no "message".
-                var result = userLoginResponse == null ? null : JsonConvert.DeserializeObject<Newtonsoft.Json.Linq.JObject>(userLoginResponse.ToString()).GetValue("message");
+                var result = registerResponse == null ? null : JsonConvert.DeserializeObject<Newtonsoft.Json.Linq.JObject>(registerResponse.ToString()).GetValue("message");
                 await Application.Current.MainPage.DisplayAlert("", result?.ToString() ?? ex.Message, "Ok");
                 return;
             }
