@@ -1,4 +1,4 @@
-// Account and session jobs through the pages: log in, register, forgot and change password, log out
+// Account and session tasks through the pages: log in, register, forgot and change password, log out
 // and the app language, as the seeded member 1001 (member@example.com, Malaysia, level SAP).
 using System.Linq;
 using DrataVio.Controls;

@@ -96,7 +96,7 @@ namespace DrataVio.Tests
                     Tap(All(page).OfType<Image>().First());
                     var go = ButtonOf(page, AppResources.TxtGoToZoom);
                     go.Command.Execute(go.CommandParameter);
-                    var share = (ImageButton)All(NavigationPage.GetTitleView(page)).OfType<ImageButton>().First();
+                    var share = All(NavigationPage.GetTitleView(page)).OfType<ImageButton>().First();
                     share.Command.Execute(null);
                     app.RunUntil(() => app.Log.Count(l => l == zoom) == opened + 2 && app.Log.Any(l => l.StartsWith("[share] " + title)));
                     page.Navigation.PopAsync();

@@ -20,7 +20,7 @@ namespace DrataVio.Tests
         /// <summary>An item of a list as its template shows it.</summary>
         static Xamarin.Forms.View Item(ItemsView list, object item)
         {
-            var view = (Xamarin.Forms.View)((DataTemplate)list.ItemTemplate).CreateContent();
+            var view = (Xamarin.Forms.View)list.ItemTemplate.CreateContent();
             view.BindingContext = item;
             return view;
         }

@@ -1,5 +1,5 @@
 // Stand-in for Xam.Plugins.Settings (Plugin.Settings), which no registry serves.
-// A real key/value store: values are kept in memory and written to a JSON file
+// A real key/value store: values are kept in memory and written to a file of "key=value" lines
 // in the user's application-data folder, so they outlive the process as on a phone.
 using System;
 using System.Collections.Generic;
