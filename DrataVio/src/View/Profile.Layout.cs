@@ -335,13 +335,13 @@ namespace DrataVio.View
             };
             partnersButton.SetBinding(Button.CommandProperty, "DownlinesCommand");
 
-            Controls.GradientButton changeLocationButton = new Controls.GradientButton
+            Controls.GradientButton changeLanguageButton = new Controls.GradientButton
             {
                 Style = (Style)Application.Current.Resources["StandardButton"],
                 Text = AppResources.TxtChangeLanguage
             };
-            changeLocationButton.SetBinding(Button.CommandProperty, "ChangeLocationCommand");
-            changeLocationButton.Clicked += GradientButton_Clicked;
+            changeLanguageButton.SetBinding(Button.CommandProperty, "ShowLanguageSelectionCommand");
+            changeLanguageButton.Clicked += GradientButton_Clicked;
 
             Controls.GradientButton changePasswordButton = new Controls.GradientButton
             {
@@ -353,7 +353,7 @@ namespace DrataVio.View
             StackLayout buttonsStack = new StackLayout
             {
                 Margin = new Thickness(0, 15),
-                Children = { logsButton, partnersButton, changeLocationButton, changePasswordButton }
+                Children = { logsButton, partnersButton, changeLanguageButton, changePasswordButton }
             };
             Grid.SetRow(buttonsStack, 9);
             Grid.SetColumnSpan(buttonsStack, 3);

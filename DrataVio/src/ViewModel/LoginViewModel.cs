@@ -111,7 +111,7 @@ namespace DrataVio.ViewModel
         {
             Application.Current.MainPage.Navigation.PushAsync(new ForgotPasswordPage());
         });
-        public ICommand ChangeLocationCommand => new Command(() =>
+        public ICommand ShowLanguageSelectionCommand => new Command(() =>
         {
             IsLangSelectionVisible = true;
         });

@@ -258,7 +258,7 @@ namespace DrataVio.ViewModel
             }
         }
 
-        public ICommand ChangeLocationCommand
+        public ICommand ShowLanguageSelectionCommand
         {
             get
             {
