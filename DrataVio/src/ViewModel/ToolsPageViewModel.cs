@@ -129,23 +129,23 @@ namespace DrataVio.ViewModel
             // One-shot timer; the infinite period means the callback fires once and never repeats.
             timer = new System.Threading.Timer((x) =>
             {
-                GetMenuOnSearch(value);
+                FilterToolsByTitle(value);
             }, null, alertTime, System.Threading.Timeout.InfiniteTimeSpan);
         }
-        private void GetMenuOnSearch(string s_word)
+        private void FilterToolsByTitle(string searchText)
         {
             // The timer callback runs on a pool thread, so the collection swap is moved to the
             // main thread for the bound list.
             Device.BeginInvokeOnMainThread(() =>
             {
                 this.IsBusy = true;
-                if (!string.IsNullOrEmpty(s_word))
+                if (!string.IsNullOrEmpty(searchText))
                 {
                     if (TempList != null)
                     {
                         // Case-insensitive substring match on title; tools with no title are
                         // dropped while a search word is active.
-                        Tools = new ObservableCollection<ToolDTO>(TempList.Where(x => !string.IsNullOrEmpty(x.title) && x.title.ToLower().Contains(s_word.ToLower())));
+                        Tools = new ObservableCollection<ToolDTO>(TempList.Where(x => !string.IsNullOrEmpty(x.title) && x.title.ToLower().Contains(searchText.ToLower())));
                     }
                 }
                 else if (TempList != null)
