@@ -15,8 +15,8 @@ namespace DrataVio.View
         public Profile()
         {
             InitializeComponent();
-            // The BindingContext must already be a ProfileViewModel from the XAML, or every later
-            // use of _viewModel fails.
+            // The BindingContext must already be a ProfileViewModel from InitializeComponent, or
+            // every later use of _viewModel fails.
             _viewModel = this.BindingContext as ProfileViewModel;
 
             MessagingCenter.Subscribe<Object>(this, "Ok_Clicked", (sender) =>

@@ -346,8 +346,8 @@ namespace DrataVio.ViewModel
                     {
                         DrataVio.STEntities.Request.ProfileRequest profile = new DrataVio.STEntities.Request.ProfileRequest();
                         profile.Access_Token = SessionHelper.AccessToken;
-                        // Unlike BusinessViewModel, this reads SelectedLanguage, sends lowercase
-                        // names and falls back to "english".
+                        // Unlike BusinessViewModel, this sends lowercase names and falls back to
+                        // "english".
                         if (SessionHelper.SelectedLanguage.Contains("English"))
                         {
                             profile.Language = "english";

@@ -49,9 +49,7 @@ namespace DrataVio.ViewModel
                 toolByCategories.Access_Token = SessionHelper.AccessToken;
                 toolByCategories.CategoryID = catID;
                 toolByCategories.SubCategoryID = subCatID;
-                // The language is read from _selectedLang, not SelectedLanguage as in the feed
-                // screen; unknown values fall back to English, and null throws and leaves Tools
-                // empty.
+                // Unknown languages fall back to English, and null throws and leaves Tools empty.
                 if (SessionHelper._selectedLang.Contains("English"))
                 {
                     toolByCategories.Language = "English";
